@@ -1,0 +1,257 @@
+using EncryptModel;
+using EncryptTool.Utility;
+using EncryptTool.ViewModel;
+using GalaSoft.MvvmLight.Messaging;
+using Microsoft.Win32;
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+
+namespace EncryptTool.Controls
+{
+    /// <summary>
+    /// RsaFileDescryptControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class RsaFileDescryptControl : UserControl
+    {
+        private RSAFileDescryptViewModel _fileEncrypt;
+
+        #region 加载动画
+
+        private Storyboard NullencryptFileAnimation => FindResource("NullencryptFile") as Storyboard;
+
+        private Storyboard NullSignFileAnimation => FindResource("NullSignFile") as Storyboard;
+
+        private Storyboard NullPublicKeyAnimation => FindResource("NullPublicKey") as Storyboard;
+
+        private Storyboard NullPrivateKeyAnimation => FindResource("NullPrivateKey") as Storyboard;
+
+        #endregion 加载动画
+
+        public RsaFileDescryptControl()
+        {
+            InitializeComponent();
+            // _fileEncrypt is set only in Loaded; a drop before that throws, and these handlers
+            // have no catch.
+            this.Loaded += RsaFileDescryptControl_Loaded;
+            // The NullEncryptFileToken and other EncryptHelper tokens are shared, so one send also
+            // reaches the file encrypt and decrypt controls.
+            Messenger.Default.Register<object>(this, EncryptHelper.NullEncryptFileToken, NullEncryptFile);
+            Messenger.Default.Register<object>(this, EncryptHelper.NullSignFileToken, NullSignFile);
+            Messenger.Default.Register<object>(this, EncryptHelper.NullPublicKeyToken, NullPublicKey);
+            Messenger.Default.Register<object>(this, EncryptHelper.NullPrivateKeyToken, NullPrivateKey);
+        }
+
+        private void NullPrivateKey(object obj)
+        {
+            NullPrivateKeyAnimation?.Begin();
+        }
+
+        private void NullPublicKey(object obj)
+        {
+            NullPublicKeyAnimation?.Begin();
+        }
+
+        private void NullSignFile(object obj)
+        {
+            NullSignFileAnimation?.Begin();
+        }
+
+        private void NullEncryptFile(object obj)
+        {
+            NullencryptFileAnimation?.Begin();
+        }
+
+        private void RsaFileDescryptControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Runs at once on the UI thread; the Loaded priority is ignored for a same-thread
+            // Invoke.
+            this.Dispatcher.Invoke(() =>
+            {
+                _fileEncrypt = App.Locator.RSAFileDescrypt;
+                // The four storyboards have no TargetName in XAML, so each must be bound to its
+                // element here before Begin can animate it.
+                Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
+                Storyboard.SetTarget(NullSignFileAnimation, btnSignFile);
+                Storyboard.SetTarget(NullPublicKeyAnimation, publicText);
+                Storyboard.SetTarget(NullPrivateKeyAnimation, privateText);
+            }, DispatcherPriority.Loaded);
+        }
+
+        private void publicText_DragEnter(object sender, DragEventArgs e)
+        {
+            try
+            {
+                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var filePath = o.GetValue(0).ToString();
+
+                // Runs on PreviewDragEnter, so the key file is loaded as soon as a drag enters the
+                // box, reading only the first path.
+                publicText.Text = File.ReadAllText(filePath, System.Text.Encoding.UTF8);
+            }
+            catch (Exception)
+            {
+                EncryptHelper.ShowFancyBallon(LanguageHelper.GetValue("errorFile"));
+            }
+        }
+
+        private void privateText_DragEnter(object sender, DragEventArgs e)
+        {
+            try
+            {
+                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var filePath = o.GetValue(0).ToString();
+
+                privateText.Text = File.ReadAllText(filePath, System.Text.Encoding.UTF8);
+            }
+            catch (Exception)
+            {
+                EncryptHelper.ShowFancyBallon(LanguageHelper.GetValue("errorFile"));
+            }
+        }
+
+        /// <summary>
+        /// The XAML attaches this handler to the button and to two enclosing grids, and DragEnter
+        /// bubbles, so one drag can run it up to three times.
+        /// </summary>
+        private void CustomButton_DragEnter(object sender, DragEventArgs e)
+        {
+            // Returns early when the data has no FileDrop, unlike the key handlers, which rely on
+            // their catch.
+            var o = (Array)e.Data.GetData(DataFormats.FileDrop);
+            if (o == null)
+            {
+                return;
+            }
+
+            for (int i = 0; i < o.Length; i++)
+            {
+                FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
+                // Compares attributes for equality, so a folder with extra flags passes; errors
+                // from FileInfo are not caught here.
+                if (fileInfo.Attributes != FileAttributes.Directory)
+                {
+                    _fileEncrypt.EncryptFileModel = new EncryptFileModel()
+                    {
+                        Name = fileInfo.Name,
+                        Folder = fileInfo.DirectoryName,
+                        FullName = fileInfo.FullName
+                    };
+                    break;
+                }
+            }
+
+            // Uses IsNullOrWhiteSpace, while the click handlers use IsNullOrEmpty.
+            _fileEncrypt.IsHasEncryptFile = !string.IsNullOrWhiteSpace(_fileEncrypt.EncryptFileModel.FullName);
+        }
+
+        /// <summary>
+        /// Fills ContentFileModel and IsHasSignFile, separate from the encrypted file chosen above.
+        /// </summary>
+        private void CustomButtonSign_DragEnter(object sender, DragEventArgs e)
+        {
+            var o = (Array)e.Data.GetData(DataFormats.FileDrop);
+            if (o == null)
+            {
+                return;
+            }
+
+            for (int i = 0; i < o.Length; i++)
+            {
+                FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
+                if (fileInfo.Attributes != FileAttributes.Directory)
+                {
+                    _fileEncrypt.ContentFileModel = new EncryptFileModel()
+                    {
+                        Name = fileInfo.Name,
+                        Folder = fileInfo.DirectoryName,
+                        FullName = fileInfo.FullName
+                    };
+                    break;
+                }
+            }
+
+            // If no entry passed the test, this reports the model left from the previous
+            // selection.
+            _fileEncrypt.IsHasSignFile = !string.IsNullOrWhiteSpace(_fileEncrypt.ContentFileModel.FullName);
+        }
+
+        private void btnEncryptFile_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Multiselect = false;
+            if (dialog.ShowDialog() == true)
+            {
+                // Folder gets the full path here; the drag path stores DirectoryName.
+                _fileEncrypt.EncryptFileModel = new EncryptFileModel()
+                {
+                    Name = dialog.SafeFileName,
+                    Folder = dialog.FileName,
+                    FullName = dialog.FileName
+                };
+
+                _fileEncrypt.IsHasEncryptFile =
+                    !string.IsNullOrEmpty(_fileEncrypt.EncryptFileModel.FullName);
+            }
+        }
+
+        private void btnSignFile_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Multiselect = false;
+            if (dialog.ShowDialog() == true)
+            {
+                _fileEncrypt.ContentFileModel = new EncryptFileModel()
+                {
+                    Name = dialog.SafeFileName,
+                    Folder = dialog.FileName,
+                    FullName = dialog.FileName
+                };
+
+                _fileEncrypt.IsHasSignFile =
+                    !string.IsNullOrEmpty(_fileEncrypt.ContentFileModel.FullName);
+            }
+        }
+
+        /// <summary>
+        /// Reads the chosen file as UTF-8 into the private key box; read errors show the errorFile
+        /// balloon.
+        /// </summary>
+        private void PrivateButton_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Multiselect = false;
+                if (dialog.ShowDialog() == true)
+                {
+                    privateText.Text = File.ReadAllText(dialog.FileName, System.Text.Encoding.UTF8);
+                }
+            }
+            catch (Exception)
+            {
+                EncryptHelper.ShowFancyBallon(LanguageHelper.GetValue("errorFile"));
+            }
+        }
+
+        private void PublicButton_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                OpenFileDialog dialog = new OpenFileDialog();
+                dialog.Multiselect = false;
+                if (dialog.ShowDialog() == true)
+                {
+                    publicText.Text = File.ReadAllText(dialog.FileName, System.Text.Encoding.UTF8);
+                }
+            }
+            catch (Exception)
+            {
+                EncryptHelper.ShowFancyBallon(LanguageHelper.GetValue("errorFile"));
+            }
+        }
+    }
+}

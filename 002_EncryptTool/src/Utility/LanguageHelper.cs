@@ -1,0 +1,137 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Markup;
+
+namespace EncryptTool.Utility
+{
+    /// <summary>
+    /// Loads the XAML string dictionary for the current culture's language and looks up strings by
+    /// key.
+    /// </summary>
+    public class LanguageHelper
+    {
+        private static string getLanguage;
+        /// <summary>
+        /// Cached on first read from the thread's CurrentCulture name, e.g. "en-US". A blank value
+        /// is read again on the next access.
+        /// </summary>
+        public static string Getlanguage
+        {
+            get
+            {
+                if (string.IsNullOrWhiteSpace(getLanguage))
+                {
+                    try
+                    {
+                        getLanguage = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
+                    }
+                    catch
+                    {
+                        getLanguage = null;
+                    }
+                }
+                return getLanguage;
+            }
+            private set { getLanguage = value; }
+        }
+
+        /// <summary>
+        /// Merges one dictionary into the application resources, chosen by the language part of the
+        /// culture name: en-US loads /Resources/language/en.xaml. Any load failure falls back to
+        /// en.xaml. Each call adds another dictionary, and entries from later merged dictionaries
+        /// take precedence.
+        /// </summary>
+        public static void LoadLanguage()
+        {
+            ResourceDictionary languageDirectory = null;
+            try
+            {
+                string local = Getlanguage;
+                if (string.IsNullOrWhiteSpace(local))
+                {
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-us");
+                    CultureInfo cultureInfo = CultureInfo.CurrentCulture;
+
+                    languageDirectory = Application.LoadComponent(new Uri("/Resource/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    Getlanguage = cultureInfo.Name;
+                }
+                else
+                {
+                    local = GetLanguage(local);
+                    languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/" + local + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                }
+
+            }
+            catch (Exception)
+            {
+                languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/en.xaml", UriKind.Relative)) as ResourceDictionary;
+            }
+
+            if (languageDirectory != null)
+            {
+                Application.Current.Resources.MergedDictionaries.Add(languageDirectory);
+            }
+        }
+
+        /// <summary>
+        /// Returns the string for key, or an empty string when the key is not found or loading
+        /// fails, because every exception is swallowed.
+        /// </summary>
+        public static string GetValue(string key)
+        {
+            string result = string.Empty;
+            string local = Getlanguage;
+            ResourceDictionary languageDirectory = null;
+            try
+            {
+                if (string.IsNullOrWhiteSpace(local))
+                {
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-us");
+                    CultureInfo cultureInfo = System.Globalization.CultureInfo.CurrentCulture;
+
+                    languageDirectory = Application.LoadComponent(new Uri("/Resource/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    Getlanguage = cultureInfo.Name;
+                }
+                else
+                {
+                    local = GetLanguage(local);
+                    languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/" + local + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    // The dictionary is loaded again on every call and scanned linearly.
+                    foreach (var item in languageDirectory.Keys)
+                    {
+                        if (item.ToString() == key)
+                        {
+                            result = languageDirectory[key].ToString();
+                            break;
+                        }
+                    }
+                }
+
+            }
+            catch
+            {
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Keeps the part before the first '-': "en-US" gives "en", and "en" stays "en". A null
+        /// lang throws inside the try and yields "en".
+        /// </summary>
+        public static string GetLanguage(string lang)
+        {
+            try
+            {
+                var gtLang = lang.Split('-');
+                return gtLang[0];
+            }
+            catch (Exception)
+            {
+
+                return "en";
+            }
+        }
+
+    }
+}
