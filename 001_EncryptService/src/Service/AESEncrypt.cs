@@ -322,7 +322,7 @@ namespace Encrypt.Service.Service
                             bytesRead = inFileStream.Read(buffer, 0, buffer.Length); // 读取字节至缓存块，并返回实际读取的字节
                             cryptoStream.Write(buffer, 0, bytesRead); // 将缓存块的数据写入输出流
                             bytesWritter += bytesRead;
-                            action?.Invoke(((double)bytesWritter / totalBytes) * 100d);
+                            action?.Invoke(((double)bytesWritter / (totalBytes - 16)) * 100d);
                         }
 
                         cryptoStream.Close();
