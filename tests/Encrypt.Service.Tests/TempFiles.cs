@@ -12,7 +12,7 @@ namespace Encrypt.Service.Tests
 
         public string Path(string name) => System.IO.Path.Combine(Folder, name);
 
-        public string Source(int length = 300_000)
+        public string Source(int length = 300_007)
         {
             var data = new byte[length];
             for (int i = 0; i < data.Length; i++)

@@ -113,7 +113,7 @@ namespace Encrypt.Service.Service
                         try
                         {
                             byte[] plainText = new byte[cipherBytes.Length];
-                            int decryptedCount = cs.Read(plainText, 0, cipherBytes.Length);
+                            int decryptedCount = EncriptCommon.ReadFully(cs, plainText, 0, cipherBytes.Length);
                             byte[] plaintext = new byte[decryptedCount];
                             Array.Copy(plainText, 0, plaintext, 0, decryptedCount);
                             return Encoding.UTF8.GetString(plaintext, 0, decryptedCount);
@@ -173,7 +173,7 @@ namespace Encrypt.Service.Service
                                 long remain = fileLength_ % 131072;
                                 for (int i = 0; i < end_index; i++)
                                 {
-                                    read = cryptoStream.Read(buffer, 0, buffer.Length);//循环读取加密后的内容，解密写出
+                                    read = EncriptCommon.ReadFully(cryptoStream, buffer, 0, buffer.Length);//循环读取加密后的内容，解密写出
                                     fsOutput.Write(buffer, 0, read);
                                     _cryptostream.Write(buffer, 0, read);
                                     offset += read;
@@ -182,7 +182,7 @@ namespace Encrypt.Service.Service
 
                                 if (remain > 0)
                                 {
-                                    read = cryptoStream.Read(buffer, 0, (int)remain);//循环读取加密后的内容，解密写出
+                                    read = EncriptCommon.ReadFully(cryptoStream, buffer, 0, (int)remain);//循环读取加密后的内容，解密写出
                                     fsOutput.Write(buffer, 0, read);
                                     _cryptostream.Write(buffer, 0, read);
                                     offset += read;
@@ -196,7 +196,7 @@ namespace Encrypt.Service.Service
 
                                 byte[] _hashValue = _hash.Hash;//本文的Hash;
                                 byte[] fileHashValue = new byte[_hash.HashSize / 8];
-                                read = cryptoStream.Read(fileHashValue, 0, fileHashValue.Length);
+                                read = EncriptCommon.ReadFully(cryptoStream, fileHashValue, 0, fileHashValue.Length);
                                 if (fileHashValue.Length != read || !EncriptCommon.CheckByteArrays(fileHashValue, _hashValue))
                                 {
                                     throw new CryptoHelpException("文件被破坏");
@@ -266,7 +266,7 @@ namespace Encrypt.Service.Service
                                 long remain = fileLength_ % 131072;
                                 for (int i = 0; i < end_index; i++)
                                 {
-                                    read = cryptoStream.Read(buffer, 0, buffer.Length);//循环读取加密后的内容，解密写出
+                                    read = EncriptCommon.ReadFully(cryptoStream, buffer, 0, buffer.Length);//循环读取加密后的内容，解密写出
                                     fsOutput.Write(buffer, 0, read);
                                     _cryptostream.Write(buffer, 0, read);
                                     offset += read;
@@ -275,7 +275,7 @@ namespace Encrypt.Service.Service
 
                                 if (remain > 0)
                                 {
-                                    read = cryptoStream.Read(buffer, 0, (int)remain);//循环读取加密后的内容，解密写出
+                                    read = EncriptCommon.ReadFully(cryptoStream, buffer, 0, (int)remain);//循环读取加密后的内容，解密写出
                                     fsOutput.Write(buffer, 0, read);
                                     _cryptostream.Write(buffer, 0, read);
                                     offset += read;
@@ -289,7 +289,7 @@ namespace Encrypt.Service.Service
 
                                 byte[] _hashValue = _hash.Hash;//本文的Hash;
                                 byte[] fileHashValue = new byte[_hash.HashSize / 8];
-                                read = cryptoStream.Read(fileHashValue, 0, fileHashValue.Length);
+                                read = EncriptCommon.ReadFully(cryptoStream, fileHashValue, 0, fileHashValue.Length);
                                 if (fileHashValue.Length != read || !EncriptCommon.CheckByteArrays(fileHashValue, _hashValue))
                                 {
                                     throw new CryptoHelpException("文件被破坏");

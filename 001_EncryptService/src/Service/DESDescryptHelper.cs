@@ -90,7 +90,7 @@ namespace Encrypt.Service.Service
                         try
                         {
                             byte[] from = new byte[dataByte.Length];
-                            int to = _Stream.Read(from, 0, dataByte.Length);
+                            int to = EncriptCommon.ReadFully(_Stream, from, 0, dataByte.Length);
                             byte[] temp = new byte[to];
                             Array.Copy(from, 0, temp, 0, to);
                             return Encoding.UTF8.GetString(temp, 0, to);
@@ -140,7 +140,7 @@ namespace Encrypt.Service.Service
                                     BinaryReader _reader = new BinaryReader(_csIn);
                                     _fileLength = _reader.ReadInt64();
                                     UInt64 magicCode = _reader.ReadUInt64();
-                                    if (magicCode != 0xFACE000FFFAACCFF)
+                                    if (magicCode != 18158797384510146255UL)
                                     {
                                         throw new CryptoHelpException("文件被破坏");
                                     }
@@ -149,7 +149,7 @@ namespace Encrypt.Service.Service
                                     long _remainderBytes = _fileLength % _bytesIn.Length;
                                     for (int i = 0; i < _chunksCount; i++)
                                     {
-                                        _numReadBytes = _csIn.Read(_bytesIn, 0, _bytesIn.Length);
+                                        _numReadBytes = EncriptCommon.ReadFully(_csIn, _bytesIn, 0, _bytesIn.Length);
                                         _fileStreamOut.Write(_bytesIn, 0, _numReadBytes);
                                         _csHash.Write(_bytesIn, 0, _numReadBytes);
                                         _offset += _numReadBytes;
@@ -157,7 +157,7 @@ namespace Encrypt.Service.Service
                                     }
                                     if (_remainderBytes > 0)
                                     {
-                                        _numReadBytes = _csIn.Read(_bytesIn, 0, (int)_remainderBytes);
+                                        _numReadBytes = EncriptCommon.ReadFully(_csIn, _bytesIn, 0, (int)_remainderBytes);
                                         _fileStreamOut.Write(_bytesIn, 0, _numReadBytes);
                                         _csHash.Write(_bytesIn, 0, _numReadBytes);
                                         _offset += _numReadBytes;
@@ -174,7 +174,7 @@ namespace Encrypt.Service.Service
 
                                     byte[] _hashStored = new byte[_hashOf.HashSize / 8];
 
-                                    _numReadBytes = _csIn.Read(_hashStored, 0, _hashStored.Length);
+                                    _numReadBytes = EncriptCommon.ReadFully(_csIn, _hashStored, 0, _hashStored.Length);
                                     if (_hashStored.Length != _numReadBytes || !EncriptCommon.CheckByteArrays(_hashStored, _hashData))
                                     {
                                         throw new CryptoHelpException("文件被破坏");
@@ -214,13 +214,12 @@ namespace Encrypt.Service.Service
                     {
                         try
                         {
-                            var key = new byte[32];
+                            var key = new byte[24];
                             Array.Copy(Encoding.UTF8.GetBytes(password.PadRight(key.Length)), key, key.Length);
-                            _fileStreamIn.Read(key, 0, key.Length);
+                            _fileStreamIn.Read(new byte[key.Length], 0, key.Length);
 
                             _DES.Mode = CipherMode.ECB;                     
                             _DES.Padding = PaddingMode.PKCS7;
-                            _DES.KeySize = 256;
                             _DES.Key = key;
                       
                             using (CryptoStream _csIn = new CryptoStream(_fileStreamIn, _DES.CreateDecryptor(), CryptoStreamMode.Read))
@@ -230,7 +229,7 @@ namespace Encrypt.Service.Service
                                     BinaryReader _reader = new BinaryReader(_csIn);
                                     _fileLength = _reader.ReadInt64();
                                     UInt64 magicCode = _reader.ReadUInt64();
-                                    if (magicCode != 0xFACE000FFFAACCFF)
+                                    if (magicCode != 18158797384510146255UL)
                                     {
                                         throw new CryptoHelpException("文件被破坏");
                                     }
@@ -238,7 +237,7 @@ namespace Encrypt.Service.Service
                                     long _remainderBytes = _fileLength % _bytesIn.Length;
                                     for (int i = 0; i < _chunksCount; i++)
                                     {
-                                        _numReadBytes = _csIn.Read(_bytesIn, 0, _bytesIn.Length);
+                                        _numReadBytes = EncriptCommon.ReadFully(_csIn, _bytesIn, 0, _bytesIn.Length);
                                         _fileStreamOut.Write(_bytesIn, 0, _numReadBytes);
                                         _csHash.Write(_bytesIn, 0, _numReadBytes);
                                         _offset += _numReadBytes;
@@ -246,7 +245,7 @@ namespace Encrypt.Service.Service
                                     }
                                     if (_remainderBytes > 0)
                                     {
-                                        _numReadBytes = _csIn.Read(_bytesIn, 0, (int)_remainderBytes);
+                                        _numReadBytes = EncriptCommon.ReadFully(_csIn, _bytesIn, 0, (int)_remainderBytes);
                                         _fileStreamOut.Write(_bytesIn, 0, _numReadBytes);
                                         _csHash.Write(_bytesIn, 0, _numReadBytes);
                                         _offset += _numReadBytes;
@@ -263,7 +262,7 @@ namespace Encrypt.Service.Service
 
                                     byte[] _hashStored = new byte[_hashOf.HashSize / 8];
 
-                                    _numReadBytes = _csIn.Read(_hashStored, 0, _hashStored.Length);
+                                    _numReadBytes = EncriptCommon.ReadFully(_csIn, _hashStored, 0, _hashStored.Length);
                                     if (_hashStored.Length != _numReadBytes || !EncriptCommon.CheckByteArrays(_hashStored, _hashData))
                                     {
                                         throw new CryptoHelpException("文件被破坏");

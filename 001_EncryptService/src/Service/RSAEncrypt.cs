@@ -213,7 +213,7 @@ namespace Encrypt.Service.Service
             long bytesRead = 0;
             byte[] buffer = new byte[blockLength];
             int read;
-            while ((read = ReadBlock(inStream, buffer)) > 0)
+            while ((read = EncriptCommon.ReadFully(inStream, buffer, 0, buffer.Length)) > 0)
             {
                 byte[] block = buffer;
                 if (read < buffer.Length)
@@ -226,17 +226,6 @@ namespace Encrypt.Service.Service
                 bytesRead += read;
                 action?.Invoke((double)bytesRead / totalBytes * 100d);
             }
-        }
-
-        private static int ReadBlock(Stream stream, byte[] buffer)
-        {
-            int total = 0;
-            int read;
-            while (total < buffer.Length && (read = stream.Read(buffer, total, buffer.Length - total)) > 0)
-            {
-                total += read;
-            }
-            return total;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -31,6 +32,20 @@ namespace Encrypt.Service.Utility
                 builder.Append(RandomChars[b % RandomChars.Length]);
             }
             return builder.ToString();
+        }
+
+        /// <summary>
+        /// 读满 count 个字节（CryptoStream 一次可能读不满），流结束时返回实际读到的字节数
+        /// </summary>
+        public static int ReadFully(Stream stream, byte[] buffer, int offset, int count)
+        {
+            int total = 0;
+            int read;
+            while (total < count && (read = stream.Read(buffer, offset + total, count - total)) > 0)
+            {
+                total += read;
+            }
+            return total;
         }
 
         public static bool CheckByteArrays(byte[] first, byte[] second)
