@@ -6,8 +6,7 @@ using EncryptTool.Utility;
 using EncryptTool.Views;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using hControls.UC;
-using NetPowAnalysisUnite;
+using BelviLixAnalysisUnite;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -156,13 +155,13 @@ namespace EncryptTool.ViewModel
                 switch(length)
                 {
                     case 128:
-                        password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.Bit128);
+                        password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.AES128);
                         break;
                     case 192:
-                        password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.Bit192);
+                        password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.AES192);
                         break;
                     case 256:
-                        password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.Bit256);
+                        password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.AES256);
                         break;
                 }
                 RandowPassword = password ;
@@ -215,7 +214,7 @@ namespace EncryptTool.ViewModel
             var data = new List<KeyValuePair<string, object>>();
             data.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
 
-            NetPowAnalysisManager.ReportCustomEvent("content_descrypt_click", null);
+            BelviLixAnalysisManager.ReportCustomEvent("content_descrypt_click", null);
         }
         private void AESDesctypt(object obj)
         {

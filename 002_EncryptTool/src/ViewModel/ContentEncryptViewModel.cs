@@ -6,8 +6,7 @@ using EncryptTool.Utility;
 using EncryptTool.Views;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using hControls.UC;
-using NetPowAnalysisUnite;
+using BelviLixAnalysisUnite;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -170,13 +169,13 @@ namespace EncryptTool.ViewModel
                     switch (length)
                     {
                         case 128:
-                            password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.Bit128);
+                            password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.AES128);
                             break;
                         case 192:
-                            password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.Bit192);
+                            password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.AES192);
                             break;
                         case 256:
-                            password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.Bit256);
+                            password = _AESHelper.GetPassword(Encrypt.Service.IService.AESLength.AES256);
                             break;
                     }
                     RandowPassword = password;
@@ -218,7 +217,7 @@ namespace EncryptTool.ViewModel
             var data = new List<KeyValuePair<string, object>>();
             data.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
 
-            NetPowAnalysisManager.ReportCustomEvent("content_ecrypt_click", null);
+            BelviLixAnalysisManager.ReportCustomEvent("content_ecrypt_click", null);
         }
         /// <summary>
         /// MD5加密
@@ -229,7 +228,7 @@ namespace EncryptTool.ViewModel
             switch (content)
             {
                 case "MD5":
-                    OutData = _HashHelper.Md5(InData, MD5Length.Bit32);
+                    OutData = _HashHelper.Md5(InData, MD5Length.L32);
                     break;   
                 case "SHA1":
                     OutData =_HashHelper.Sha1(InData);

@@ -8,7 +8,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using NetPowAnalysisUnite;
+using BelviLixAnalysisUnite;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -53,17 +53,17 @@ namespace EncryptTool.ViewModel
                 case EncryptEnum.DES:
                     DESDesctypt();
                     break;
-                case EncryptEnum.BASE64:
+                case EncryptEnum.Base64:
                     break;
                 case EncryptEnum.RSA:
                     break;
-                case EncryptEnum.MD5:
+                case EncryptEnum.Hash:
                     break;
             }
 
             List<KeyValuePair<string, object>> paramDic = new List<KeyValuePair<string, object>>();
             paramDic.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
-            NetPowAnalysisManager.ReportCustomEvent("file_descrypt_click");
+            BelviLixAnalysisManager.ReportCustomEvent("file_descrypt_click");
         }
 
         private void SaveFolderCommandExcuted(object obj)
@@ -194,13 +194,13 @@ namespace EncryptTool.ViewModel
                     switch (length)
                     {
                         case 128:
-                            password = _AESHelper.GetPassword(AESLength.Length128);
+                            password = _AESHelper.GetPassword(AESLength.AES128);
                             break;
                         case 192:
-                            password = _AESHelper.GetPassword(AESLength.Length192);
+                            password = _AESHelper.GetPassword(AESLength.AES192);
                             break;
                         case 256:
-                            password = _AESHelper.GetPassword(AESLength.Length256);
+                            password = _AESHelper.GetPassword(AESLength.AES256);
                             break;
                     }
                     RandowPassword = password;

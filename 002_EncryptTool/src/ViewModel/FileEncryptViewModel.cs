@@ -8,7 +8,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using NetPowAnalysisUnite;
+using BelviLixAnalysisUnite;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -54,18 +54,18 @@ namespace EncryptTool.ViewModel
                 case EncryptEnum.DES:
                     DESEncrypt();
                     break;
-                case EncryptEnum.BASE64:
+                case EncryptEnum.Base64:
                     break;
                 case EncryptEnum.RSA:
                     break;
-                case EncryptEnum.MD5:
+                case EncryptEnum.Hash:
                     MD5Encrypt(item.Content);
                     break;
             }
 
             List<KeyValuePair<string, object>> paramDic = new List<KeyValuePair<string, object>>();
             paramDic.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
-            NetPowAnalysisManager.ReportCustomEvent("file_ecrypt_click");
+            BelviLixAnalysisManager.ReportCustomEvent("file_ecrypt_click");
         }
 
         private void MD5Encrypt(object content)
@@ -199,13 +199,13 @@ namespace EncryptTool.ViewModel
                     switch (length)
                     {
                         case 128:
-                            password = _AESHelper.GetPassword(AESLength.Length128);
+                            password = _AESHelper.GetPassword(AESLength.AES128);
                             break;
                         case 192:
-                            password = _AESHelper.GetPassword(AESLength.Length192);
+                            password = _AESHelper.GetPassword(AESLength.AES192);
                             break;
                         case 256:
-                            password = _AESHelper.GetPassword(AESLength.Length256);
+                            password = _AESHelper.GetPassword(AESLength.AES256);
                             break;
                     }
                     RandowPassword = password;
@@ -228,7 +228,7 @@ namespace EncryptTool.ViewModel
             IsOpen = false;
             IsAES = (CurrentEncryptType.Encrypt == EncryptEnum.AES);
             IsDES = (CurrentEncryptType.Encrypt == EncryptEnum.DES);
-            IsMD5 = (CurrentEncryptType.Encrypt == EncryptEnum.MD5);
+            IsMD5 = (CurrentEncryptType.Encrypt == EncryptEnum.Hash);
         }
 
         public EncryptType CurrentEncryptType

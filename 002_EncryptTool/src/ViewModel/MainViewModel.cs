@@ -3,7 +3,6 @@ using EncryptTool.Views;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -66,13 +65,13 @@ namespace EncryptTool.ViewModel
         {
             NavigateHelper.Frame.Content = new DescryptProviderPage();
 
-            NetPowAnalysisUnite.NetPowAnalysisManager.ReportCustomEvent("descrypt_page_click");
+            BelviLixAnalysisUnite.BelviLixAnalysisManager.ReportCustomEvent("descrypt_page_click");
         }
 
         private void EncryptCommandExcuted()
         {
             NavigateHelper.Frame.Content = new EncryptPrivoderPage();
-            NetPowAnalysisUnite.NetPowAnalysisManager.ReportCustomEvent("encrypt_page_click");
+            BelviLixAnalysisUnite.BelviLixAnalysisManager.ReportCustomEvent("encrypt_page_click");
         }
 
         private TitleModel titleModel;

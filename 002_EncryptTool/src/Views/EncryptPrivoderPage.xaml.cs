@@ -1,10 +1,6 @@
-using EncryptTool.Models;
-using EncryptTool.Models.Common;
 using EncryptTool.Utility;
 using EncryptTool.ViewModel;
 using GalaSoft.MvvmLight;
-using MiniExcelLibs;
-using System.DirectoryServices;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
