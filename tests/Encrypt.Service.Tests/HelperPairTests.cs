@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Encrypt.Service.Service;
 using Xunit;
@@ -49,6 +50,13 @@ namespace Encrypt.Service.Tests
             var encrypted = Encryptor.RandomEncript(Text, RandomPassword);
 
             Assert.NotEqual(Text, Decryptor.RandomDecrypt(encrypted, WrongRandomPassword, out _));
+        }
+
+        [Fact]
+        public void RandomModesTakeOnlyA32CharacterPassword()
+        {
+            Assert.Throws<ArgumentOutOfRangeException>(() => Encryptor.RandomEncript(Text, "short password"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => Decryptor.RandomDecrypt("AAAA", RandomPassword + "x", out _));
         }
 
         [Fact]
