@@ -110,7 +110,7 @@ namespace Encrypt.Service.Service
                 using (var inStream = new MemoryStream(Encoding.UTF8.GetBytes(srcString)))
                 using (var outStream = new MemoryStream())
                 {
-                    Transform(inStream, outStream, MaxDataLength(rsa), block => rsa.Encrypt(block, EncryptionPadding), null);
+                    Transform(rsa, true, inStream, outStream, null);
                     result = true;
                     return Convert.ToBase64String(outStream.ToArray());
                 }
@@ -135,7 +135,7 @@ namespace Encrypt.Service.Service
                 using (var inStream = new MemoryStream(Convert.FromBase64String(srcString)))
                 using (var outStream = new MemoryStream())
                 {
-                    Transform(inStream, outStream, rsa.KeySize / 8, block => rsa.Decrypt(block, EncryptionPadding), null);
+                    Transform(rsa, false, inStream, outStream, null);
                     result = true;
                     return Encoding.UTF8.GetString(outStream.ToArray());
                 }
@@ -167,14 +167,6 @@ namespace Encrypt.Service.Service
             }
         }
 
-        /// <summary>
-        /// OAEP-SHA1 每块最多可加密的字节数
-        /// </summary>
-        private static int MaxDataLength(RSA rsa)
-        {
-            return rsa.KeySize / 8 - 42;
-        }
-
         private static bool TransformFile(string key, string inFilePath, string outFilePath, Action<double> action, bool encrypt)
         {
             try
@@ -183,14 +175,7 @@ namespace Encrypt.Service.Service
                 using (var inFileStream = new FileStream(inFilePath, FileMode.Open, FileAccess.Read))
                 using (var outFileStream = new FileStream(outFilePath, FileMode.Create, FileAccess.Write))
                 {
-                    if (encrypt)
-                    {
-                        Transform(inFileStream, outFileStream, MaxDataLength(rsa), block => rsa.Encrypt(block, EncryptionPadding), action);
-                    }
-                    else
-                    {
-                        Transform(inFileStream, outFileStream, rsa.KeySize / 8, block => rsa.Decrypt(block, EncryptionPadding), action);
-                    }
+                    Transform(rsa, encrypt, inFileStream, outFileStream, action);
                 }
                 return true;
             }
@@ -205,13 +190,14 @@ namespace Encrypt.Service.Service
         }
 
         /// <summary>
-        /// 按 blockLength 分块读入，逐块转换后写出；解密时最后一块不满即为密文损坏
+        /// 分块读入，逐块加密或解密后写出：加密每块最多为密钥字节数减 42（OAEP-SHA1），
+        /// 解密每块为密钥字节数，最后一块不满即为密文损坏
         /// </summary>
-        private static void Transform(Stream inStream, Stream outStream, int blockLength, Func<byte[], byte[]> transform, Action<double> action)
+        private static void Transform(RSA rsa, bool encrypt, Stream inStream, Stream outStream, Action<double> action)
         {
             long totalBytes = inStream.Length;
             long bytesRead = 0;
-            byte[] buffer = new byte[blockLength];
+            byte[] buffer = new byte[encrypt ? rsa.KeySize / 8 - 42 : rsa.KeySize / 8];
             int read;
             while ((read = EncriptCommon.ReadFully(inStream, buffer, 0, buffer.Length)) > 0)
             {
@@ -221,7 +207,7 @@ namespace Encrypt.Service.Service
                     block = new byte[read];
                     Array.Copy(buffer, block, read);
                 }
-                byte[] output = transform(block);
+                byte[] output = encrypt ? rsa.Encrypt(block, EncryptionPadding) : rsa.Decrypt(block, EncryptionPadding);
                 outStream.Write(output, 0, output.Length);
                 bytesRead += read;
                 action?.Invoke((double)bytesRead / totalBytes * 100d);
