@@ -75,8 +75,9 @@ namespace EncryptTool.Utility
         }
 
         /// <summary>
-        /// Returns the string for key, or an empty string when the key is not found or loading
-        /// fails, because every exception is swallowed.
+        /// Returns the string for key, or an empty string when the key is not found. When the
+        /// current language's dictionary fails to load, the key is read from en.xaml instead, as
+        /// LoadLanguage does.
         /// </summary>
         public static string GetValue(string key)
         {
@@ -111,6 +112,8 @@ namespace EncryptTool.Utility
             }
             catch
             {
+                languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/en.xaml", UriKind.Relative)) as ResourceDictionary;
+                result = languageDirectory[key] as string ?? string.Empty;
             }
             return result;
         }
