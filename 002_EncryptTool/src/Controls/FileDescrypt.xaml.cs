@@ -30,8 +30,12 @@ namespace EncryptTool.Controls
         public FileDescrypt()
         {
             InitializeComponent();
-            // The view model and animation targets are bound on Loaded, not here, so drop and
-            // click handlers find _fileDescrypt null until the control has loaded.
+            // These storyboards name no target in XAML, so Begin has no element to animate
+            // until SetTarget runs; it runs here, so a control that was never shown still flashes.
+            Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
+            Storyboard.SetTarget(NullSaveFolderAnimation, saveFileButton);
+            // The view model is bound on Loaded, not here, so drop and click handlers find
+            // _fileDescrypt null until the control has loaded.
             this.Loaded += FileDescrypt_Loaded;
 
             // Both tokens come from EncryptHelper and other controls register them too, so one
@@ -59,10 +63,6 @@ namespace EncryptTool.Controls
             this.Dispatcher.Invoke(() =>
             {
                 _fileDescrypt = App.Locator.FileDescrypt;
-                // These storyboards name no target in XAML, so Begin has no element to animate
-                // until SetTarget runs.
-                Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
-                Storyboard.SetTarget(NullSaveFolderAnimation, saveFileButton);
             }, DispatcherPriority.Loaded);
         }
 

@@ -28,6 +28,8 @@ namespace EncryptTool.Controls
         public FileEncrypt()
         {
             InitializeComponent();
+            Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
+            Storyboard.SetTarget(NullSaveFolderAnimation, saveFileButton);
             // The handler is attached before the messenger registrations, and the view model is
             // fetched only on load.
             this.Loaded += FileEncrypt_Loaded;
@@ -50,8 +52,6 @@ namespace EncryptTool.Controls
             this.Dispatcher.Invoke(() =>
             {
                 _fileEncrypt = App.Locator.FileEncrypt;
-                Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
-                Storyboard.SetTarget(NullSaveFolderAnimation, saveFileButton);
                 // The handler is added on every Loaded event, so a control that is loaded again
                 // runs it once for each load.
                 NullencryptFileAnimation.Completed += NullencryptFileAnimation_Completed;

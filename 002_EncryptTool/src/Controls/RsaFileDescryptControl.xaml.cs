@@ -34,6 +34,12 @@ namespace EncryptTool.Controls
         public RsaFileDescryptControl()
         {
             InitializeComponent();
+            // The four storyboards have no TargetName in XAML, so each must be bound to its
+            // element before Begin can animate it, even in a control that is never shown.
+            Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
+            Storyboard.SetTarget(NullSignFileAnimation, btnSignFile);
+            Storyboard.SetTarget(NullPublicKeyAnimation, publicText);
+            Storyboard.SetTarget(NullPrivateKeyAnimation, privateText);
             // _fileEncrypt is set only in Loaded; a drop before that throws, and these handlers
             // have no catch.
             this.Loaded += RsaFileDescryptControl_Loaded;
@@ -72,12 +78,6 @@ namespace EncryptTool.Controls
             this.Dispatcher.Invoke(() =>
             {
                 _fileEncrypt = App.Locator.RSAFileDescrypt;
-                // The four storyboards have no TargetName in XAML, so each must be bound to its
-                // element here before Begin can animate it.
-                Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
-                Storyboard.SetTarget(NullSignFileAnimation, btnSignFile);
-                Storyboard.SetTarget(NullPublicKeyAnimation, publicText);
-                Storyboard.SetTarget(NullPrivateKeyAnimation, privateText);
             }, DispatcherPriority.Loaded);
         }
 

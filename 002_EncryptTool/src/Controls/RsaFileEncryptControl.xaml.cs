@@ -24,7 +24,9 @@ namespace EncryptTool.Controls
         public RsaFileEncryptControl()
         {
             InitializeComponent();
-            this.Loaded += RsaFileEncryptControl_Loaded;
+            // Binds the flash to btnCreateKey; until this runs the storyboard has no target to
+            // animate.
+            Storyboard.SetTarget(NullKeyAnimation, btnCreateKey);
             // Any message on NullKeyToken flashes the create-key button three times; the payload
             // is ignored.
             Messenger.Default.Register<object>(this, EncryptHelper.NullKeyToken, NullKey);
@@ -33,22 +35,6 @@ namespace EncryptTool.Controls
         private void NullKey(object obj)
         {
             NullKeyAnimation?.Begin();
-        }
-
-        private void RsaFileEncryptControl_Loaded(object sender, RoutedEventArgs e)
-        {
-            ////绑定动画元素
-            Dispatcher.Invoke(
-                new Action(
-                    () =>
-                    {
-                        // Binds the flash to btnCreateKey; until this runs the storyboard has no
-                        // target to animate.
-                        Storyboard.SetTarget(NullKeyAnimation, btnCreateKey);
-                    }
-                ),
-                System.Windows.Threading.DispatcherPriority.Loaded
-            );
         }
 
         private void txtPublicKey_DragEnter(object sender, DragEventArgs e)

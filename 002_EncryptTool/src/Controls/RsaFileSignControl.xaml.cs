@@ -28,6 +28,8 @@ namespace EncryptTool.Controls
         public RsaFileSignControl()
         {
             InitializeComponent();
+            Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
+            Storyboard.SetTarget(NullSaveFolderAnimation, saveFileButton);
             this.Loaded += RsaFileSignControl_Loaded;
             // Each token flashes its own button: a missing source file flashes btnEncryptFile, and
             // a missing output folder flashes saveFileButton.
@@ -53,8 +55,6 @@ namespace EncryptTool.Controls
                     () =>
                     {
                         _fileEncrypt = App.Locator.RSAFileAEncrypt;
-                        Storyboard.SetTarget(NullencryptFileAnimation, btnEncryptFile);
-                        Storyboard.SetTarget(NullSaveFolderAnimation, saveFileButton);
                     }
                 ),
                 System.Windows.Threading.DispatcherPriority.Loaded
