@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Text;
 using Encrypt.Service.IService;
 using Encrypt.Service.Service;
 using Xunit;
@@ -18,6 +21,8 @@ namespace Encrypt.Service.Tests
             Assert.True(encryptOk);
             Assert.True(decryptOk);
             Assert.Equal("secret text 密文", decrypted);
+            // The text does not carry the key after its IV.
+            Assert.NotEqual(Encoding.UTF8.GetBytes("pass1234"), Convert.FromBase64String(encrypted).Skip(8).Take(8));
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace Encrypt.Service.Service
                 byte[] temp = data;
                 var list = new List<byte>();
                 list.AddRange(IV);
-                list.AddRange(bKey);      
+                list.AddRange(EncriptCommon.GenerateRandomBytes(bKey.Length));
                 using (var _DES = DES.Create())
                 {
                     var algorithm = EncriptCommon.CreateRijndael(bKey, _DES);
