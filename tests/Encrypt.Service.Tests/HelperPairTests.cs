@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text;
 using Encrypt.Service.Service;
 using Xunit;
 
@@ -64,21 +66,23 @@ namespace Encrypt.Service.Tests
         {
             using var files = new TempFiles();
             var source = files.Source();
+            LeaveLongerFiles(files.Path("enc"), files.Path("dec"));
             Encryptor.FileEncript(source, files.Path("enc"), "password");
+            Encryptor.FileEncript(source, files.Path("new"), "password");
             Decryptor.FileDecrypt(files.Path("enc"), files.Path("dec"), "password");
 
+            Assert.Equal(new FileInfo(files.Path("new")).Length, new FileInfo(files.Path("enc")).Length);
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(files.Path("dec")));
         }
 
         [Fact]
-        public void FileWithWrongPasswordFails()
+        public void FileWithWrongPasswordThrowsAndLeavesNoOutput()
         {
             using var files = new TempFiles();
-            var source = files.Source();
-            Encryptor.FileEncript(source, files.Path("enc"), "password");
-            Decryptor.FileDecrypt(files.Path("enc"), files.Path("dec"), "wrong");
+            Encryptor.FileEncript(files.Source(), files.Path("enc"), "password");
 
-            Assert.NotEqual(File.ReadAllBytes(source), File.ReadAllBytes(files.Path("dec")));
+            Assert.ThrowsAny<Exception>(() => Decryptor.FileDecrypt(files.Path("enc"), files.Path("dec"), "wrong"));
+            Assert.False(File.Exists(files.Path("dec")));
         }
 
         [Fact]
@@ -86,21 +90,48 @@ namespace Encrypt.Service.Tests
         {
             using var files = new TempFiles();
             var source = files.Source();
+            LeaveLongerFiles(files.Path("enc"), files.Path("dec"));
             Encryptor.RandomFileEncript(source, files.Path("enc"), RandomPassword);
+            Encryptor.RandomFileEncript(source, files.Path("new"), RandomPassword);
             Decryptor.RandomFileDecrypt(files.Path("enc"), files.Path("dec"), RandomPassword);
 
+            Assert.Equal(new FileInfo(files.Path("new")).Length, new FileInfo(files.Path("enc")).Length);
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(files.Path("dec")));
+            // The file does not carry the key that the password gives.
+            Assert.NotEqual(Encoding.UTF8.GetBytes(RandomPassword).Take(24), File.ReadAllBytes(files.Path("enc")).Take(24));
         }
 
         [Fact]
-        public void RandomFileWithWrongPasswordFails()
+        public void RandomFileWithWrongPasswordThrowsAndLeavesNoOutput()
         {
             using var files = new TempFiles();
-            var source = files.Source();
-            Encryptor.RandomFileEncript(source, files.Path("enc"), RandomPassword);
-            Decryptor.RandomFileDecrypt(files.Path("enc"), files.Path("dec"), WrongRandomPassword);
+            Encryptor.RandomFileEncript(files.Source(), files.Path("enc"), RandomPassword);
 
-            Assert.NotEqual(File.ReadAllBytes(source), File.ReadAllBytes(files.Path("dec")));
+            Assert.ThrowsAny<Exception>(() => Decryptor.RandomFileDecrypt(files.Path("enc"), files.Path("dec"), WrongRandomPassword));
+            Assert.False(File.Exists(files.Path("dec")));
+        }
+
+        [Fact]
+        public void EncryptionWithoutPasswordFails()
+        {
+            using var files = new TempFiles();
+
+            Assert.Null(Encryptor.Encript(Text, null));
+            Assert.ThrowsAny<Exception>(() => Encryptor.FileEncript(files.Source(), files.Path("enc"), null));
+            Assert.ThrowsAny<Exception>(() => Encryptor.RandomFileEncript(files.Source(), files.Path("random enc"), null));
+            Assert.False(File.Exists(files.Path("enc")));
+            Assert.False(File.Exists(files.Path("random enc")));
+        }
+
+        /// <summary>
+        /// An earlier file at each output path, longer than what is written over it.
+        /// </summary>
+        private static void LeaveLongerFiles(params string[] paths)
+        {
+            foreach (var path in paths)
+            {
+                File.WriteAllBytes(path, new byte[400_000]);
+            }
         }
     }
 

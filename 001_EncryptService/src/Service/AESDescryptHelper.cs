@@ -137,7 +137,7 @@ namespace Encrypt.Service.Service
         /// <param name="password"></param>
         public void FileDecrypt(string inFilePath, string outFilePath, string password)
         {
-            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.OpenWrite(outFilePath))
+            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.Create(outFilePath))
             {
                 long fileLength = fsInput.Length;
                 byte[] buffer = new byte[131072];
@@ -211,6 +211,9 @@ namespace Encrypt.Service.Service
                     }
                     catch (Exception)
                     {
+                        fsOutput.Close();
+                        File.Delete(outFilePath);
+                        throw;
                     }
                 }
             }
@@ -224,7 +227,7 @@ namespace Encrypt.Service.Service
         /// <param name="password"></param>
         public void RandomFileDecrypt(string inFilePath, string outFilePath, string password)
         {
-            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.OpenWrite(outFilePath))
+            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.Create(outFilePath))
             {
                 long fileLength = fsInput.Length;
                 byte[] buffer = new byte[131072];
@@ -304,6 +307,9 @@ namespace Encrypt.Service.Service
                     }
                     catch (Exception)
                     {
+                        fsOutput.Close();
+                        File.Delete(outFilePath);
+                        throw;
                     }
                 }
             }

@@ -63,7 +63,7 @@ namespace Encrypt.Service.Service
                     data2 = null;
                 }
 
-                return data2.ToArray();
+                return data2?.ToArray();
             }
         }
 
@@ -119,7 +119,7 @@ namespace Encrypt.Service.Service
         /// <param name="password"></param>
         public void FileEncript(string inFilePath, string outFilePath, string password)
         {
-            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.OpenWrite(outFilePath))
+            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.Create(outFilePath))
             {
                 long fileLength = fsInput.Length;
                 byte[] buffer = new byte[131072];
@@ -163,6 +163,9 @@ namespace Encrypt.Service.Service
                     }
                     catch
                     {
+                        fsOutput.Close();
+                        File.Delete(outFilePath);
+                        throw;
                     }
 
                 }
@@ -177,7 +180,7 @@ namespace Encrypt.Service.Service
         /// <param name="password"></param>
         public void RandomFileEncript(string inFilePath, string outFilePath, string password)
         {
-            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.OpenWrite(outFilePath))
+            using (FileStream fsInput = File.OpenRead(inFilePath), fsOutput = File.Create(outFilePath))
             {
                 long fileLength = fsInput.Length;
                 byte[] buffer = new byte[131072];
@@ -224,6 +227,9 @@ namespace Encrypt.Service.Service
                     }
                     catch
                     {
+                        fsOutput.Close();
+                        File.Delete(outFilePath);
+                        throw;
                     }
 
                 }

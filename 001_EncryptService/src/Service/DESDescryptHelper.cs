@@ -109,7 +109,7 @@ namespace Encrypt.Service.Service
         {
             using (FileStream _fileStreamIn = File.OpenRead(inFilePath))
             {
-                using (var _fileStreamOut = File.OpenWrite(outFilePath))
+                using (var _fileStreamOut = File.Create(outFilePath))
                 {
                     var _fileSize = _fileStreamIn.Length;
                     byte[] _bytesIn = new byte[1024 * 128];
@@ -188,7 +188,9 @@ namespace Encrypt.Service.Service
                         }
                         catch (Exception ee)
                         {
-                            return;
+                            _fileStreamOut.Close();
+                            File.Delete(outFilePath);
+                            throw;
                         }                        
                     }               
                 }
@@ -199,7 +201,7 @@ namespace Encrypt.Service.Service
         {
             using (FileStream _fileStreamIn = File.OpenRead(inFilePath))
             {
-                using (var _fileStreamOut = File.OpenWrite(outFilePath))
+                using (var _fileStreamOut = File.Create(outFilePath))
                 {
                     var _fileSize = _fileStreamIn.Length;
                     byte[] _bytesIn = new byte[1024 * 128];
@@ -276,7 +278,9 @@ namespace Encrypt.Service.Service
                         }
                         catch (Exception ee)
                         {
-                            return;
+                            _fileStreamOut.Close();
+                            File.Delete(outFilePath);
+                            throw;
                         }
                     }
                 }

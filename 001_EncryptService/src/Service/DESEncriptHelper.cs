@@ -119,7 +119,7 @@ namespace Encrypt.Service.Service
         {
             using (FileStream fsRead = File.OpenRead(inFilePath))
             {
-                using (FileStream fsWrite = File.OpenWrite(outFilePath))
+                using (FileStream fsWrite = File.Create(outFilePath))
                 {
                     long length = fsRead.Length; //文件长度
                     byte[] buffer = new byte[131072]; // 128*1024 = 128K
@@ -162,7 +162,9 @@ namespace Encrypt.Service.Service
                         }
                         catch
                         {
-                            return;
+                            fsWrite.Close();
+                            File.Delete(outFilePath);
+                            throw;
                         }
                     }
                 }
@@ -173,7 +175,7 @@ namespace Encrypt.Service.Service
         {
             using (FileStream fsRead = File.OpenRead(inFilePath))
             {
-                using (FileStream fsWrite = File.OpenWrite(outFilePath))
+                using (FileStream fsWrite = File.Create(outFilePath))
                 {
                     long length = fsRead.Length; //文件长度
                     byte[] buffer = new byte[131072]; // 128*1024 = 128K
@@ -186,7 +188,8 @@ namespace Encrypt.Service.Service
                         {
                             byte[] passwordBytes = new byte[24];
                             Array.Copy(Encoding.UTF8.GetBytes(password.PadRight(passwordBytes.Length)), passwordBytes, passwordBytes.Length);
-                            fsWrite.Write(passwordBytes, 0, passwordBytes.Length);
+                            byte[] header = EncriptCommon.GenerateRandomBytes(passwordBytes.Length);
+                            fsWrite.Write(header, 0, header.Length);
                             des.Mode = CipherMode.ECB;
                             des.Padding = PaddingMode.PKCS7;
                             des.Key = passwordBytes;
@@ -216,7 +219,9 @@ namespace Encrypt.Service.Service
                         }
                         catch
                         {
-                            return;
+                            fsWrite.Close();
+                            File.Delete(outFilePath);
+                            throw;
                         }
                     }
                 }
