@@ -77,7 +77,7 @@ namespace EncryptTool.Utility
 
                 try
                 {
-                    while (true)
+                    while (taskProgress < 100.0 && !_cancellationTokenSource.IsCancellationRequested)
                     {
                         taskProgress = 100.0;
                     }
@@ -100,7 +100,7 @@ namespace EncryptTool.Utility
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
-                IsRunning = true;
+                IsRunning = false;
 
                 _dispatcherTimer.Stop(); Progress = 0; taskProgress = 0;
                 AllTasks.Remove(this);
