@@ -96,6 +96,11 @@ namespace EncryptTool.ViewModel
 
         private void SaveKeyCommandExcuted()
         {
+            if (string.IsNullOrWhiteSpace(PrivateKey) || string.IsNullOrWhiteSpace(PublicKey))
+            {
+                EncryptHelper.ShowFancyBallon("Key Is Not Null");
+                return;
+            }
             CommonOpenFileDialog folder = new CommonOpenFileDialog();
             folder.IsFolderPicker = true;
 
@@ -103,8 +108,7 @@ namespace EncryptTool.ViewModel
             {
                 saveFolder = folder.FileName;
 
-                // Keys are written as UTF-8 text. If no key has been created or entered,
-                // PrivateKey is null and GetBytes throws ArgumentNullException.
+                // Keys are written as UTF-8 text.
                 byte[] privateKeyBytes = Encoding.UTF8.GetBytes(PrivateKey);
                 byte[] publicKeyBytes = Encoding.UTF8.GetBytes(PublicKey);
 
