@@ -77,9 +77,7 @@ namespace EncryptTool.Controls
                 for (int i = 0; i < o.Length; i++)
                 {
                     FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
-                    // This compares all attribute flags for equality, so a folder with other flags
-                    // set, such as ReadOnly, is not filtered out.
-                    if (fileInfo.Attributes != FileAttributes.Directory)
+                    if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                     {
                         _fileDescrypt.EncryptFileModel = new EncryptFileModel()
                         {
@@ -110,11 +108,10 @@ namespace EncryptTool.Controls
             dialog.Multiselect = false;
             if (dialog.ShowDialog() == true)
             {
-                // Folder gets the full file path here, while a drop stores the directory name.
                 _fileDescrypt.EncryptFileModel = new EncryptFileModel()
                 {
                     Name = dialog.SafeFileName,
-                    Folder = dialog.FileName,
+                    Folder = Path.GetDirectoryName(dialog.FileName),
                     FullName = dialog.FileName
                 };
 

@@ -73,9 +73,7 @@ namespace EncryptTool.Controls
                 for (int i = 0; i < o.Length; i++)
                 {
                     FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
-                    // Equality with Directory alone means a folder that carries extra attribute
-                    // flags still gets through.
-                    if (fileInfo.Attributes != FileAttributes.Directory)
+                    if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                     {
                         _fileEncrypt.EncryptFileModel = new EncryptFileModel()
                         {
@@ -102,12 +100,10 @@ namespace EncryptTool.Controls
             dialog.Multiselect = false;
             if (dialog.ShowDialog() == true)
             {
-                // Folder holds the full path on this path, unlike the drop handler, which stores
-                // DirectoryName.
                 _fileEncrypt.EncryptFileModel = new EncryptFileModel()
                 {
                     Name = dialog.SafeFileName,
-                    Folder = dialog.FileName,
+                    Folder = Path.GetDirectoryName(dialog.FileName),
                     FullName = dialog.FileName
                 };
 

@@ -130,9 +130,8 @@ namespace EncryptTool.Controls
             for (int i = 0; i < o.Length; i++)
             {
                 FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
-                // Compares attributes for equality, so a folder with extra flags passes; errors
-                // from FileInfo are not caught here.
-                if (fileInfo.Attributes != FileAttributes.Directory)
+                // Errors from FileInfo are not caught here.
+                if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                 {
                     _fileEncrypt.EncryptFileModel = new EncryptFileModel()
                     {
@@ -162,7 +161,7 @@ namespace EncryptTool.Controls
             for (int i = 0; i < o.Length; i++)
             {
                 FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
-                if (fileInfo.Attributes != FileAttributes.Directory)
+                if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                 {
                     _fileEncrypt.ContentFileModel = new EncryptFileModel()
                     {
@@ -185,11 +184,10 @@ namespace EncryptTool.Controls
             dialog.Multiselect = false;
             if (dialog.ShowDialog() == true)
             {
-                // Folder gets the full path here; the drag path stores DirectoryName.
                 _fileEncrypt.EncryptFileModel = new EncryptFileModel()
                 {
                     Name = dialog.SafeFileName,
-                    Folder = dialog.FileName,
+                    Folder = Path.GetDirectoryName(dialog.FileName),
                     FullName = dialog.FileName
                 };
 
@@ -207,7 +205,7 @@ namespace EncryptTool.Controls
                 _fileEncrypt.ContentFileModel = new EncryptFileModel()
                 {
                     Name = dialog.SafeFileName,
-                    Folder = dialog.FileName,
+                    Folder = Path.GetDirectoryName(dialog.FileName),
                     FullName = dialog.FileName
                 };
 

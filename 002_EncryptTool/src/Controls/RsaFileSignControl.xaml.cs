@@ -100,7 +100,7 @@ namespace EncryptTool.Controls
                 _fileEncrypt.EncryptFileModel = new EncryptFileModel
                 {
                     Name = openFileDialog.SafeFileName,
-                    Folder = openFileDialog.FileName,
+                    Folder = Path.GetDirectoryName(openFileDialog.FileName),
                     FullName = openFileDialog.FileName
                 };
                 _fileEncrypt.IsHasEncryptFile = !string.IsNullOrEmpty(_fileEncrypt.EncryptFileModel.FullName);
