@@ -28,6 +28,8 @@ namespace EncryptTool
             {
                 try
                 {
+                    app = new App();
+                    app.InitializeComponent();
                     app.Run(app.MainWindow);
                 }
                 catch (Exception ex)

@@ -53,7 +53,7 @@ namespace EncryptTool.Utility
                     System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-us");
                     CultureInfo cultureInfo = CultureInfo.CurrentCulture;
 
-                    languageDirectory = Application.LoadComponent(new Uri("/Resource/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    languageDirectory = Application.LoadComponent(new Uri("/Resources/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
                     Getlanguage = cultureInfo.Name;
                 }
                 else
@@ -91,7 +91,7 @@ namespace EncryptTool.Utility
                     System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-us");
                     CultureInfo cultureInfo = System.Globalization.CultureInfo.CurrentCulture;
 
-                    languageDirectory = Application.LoadComponent(new Uri("/Resource/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    languageDirectory = Application.LoadComponent(new Uri("/Resources/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
                     Getlanguage = cultureInfo.Name;
                 }
                 else

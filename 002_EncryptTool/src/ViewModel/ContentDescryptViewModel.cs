@@ -214,7 +214,7 @@ namespace EncryptTool.ViewModel
             var data = new List<KeyValuePair<string, object>>();
             data.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
 
-            BelviLixAnalysisManager.ReportCustomEvent("content_descrypt_click", null);
+            BelviLixAnalysisManager.ReportCustomEvent("content_descrypt_click", data);
         }
         private void AESDesctypt(object obj)
         {

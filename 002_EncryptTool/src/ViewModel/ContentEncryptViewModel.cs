@@ -217,7 +217,7 @@ namespace EncryptTool.ViewModel
             var data = new List<KeyValuePair<string, object>>();
             data.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
 
-            BelviLixAnalysisManager.ReportCustomEvent("content_ecrypt_click", null);
+            BelviLixAnalysisManager.ReportCustomEvent("content_ecrypt_click", data);
         }
         /// <summary>
         /// MD5加密

@@ -63,7 +63,7 @@ namespace EncryptTool.ViewModel
 
             List<KeyValuePair<string, object>> paramDic = new List<KeyValuePair<string, object>>();
             paramDic.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
-            BelviLixAnalysisManager.ReportCustomEvent("file_descrypt_click");
+            BelviLixAnalysisManager.ReportCustomEvent("file_descrypt_click", paramDic);
         }
 
         private void SaveFolderCommandExcuted(object obj)

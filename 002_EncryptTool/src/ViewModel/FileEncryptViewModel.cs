@@ -65,7 +65,7 @@ namespace EncryptTool.ViewModel
 
             List<KeyValuePair<string, object>> paramDic = new List<KeyValuePair<string, object>>();
             paramDic.Add(new KeyValuePair<string, object>("currentEncryptType", CurrentEncryptType.Encrypt));
-            BelviLixAnalysisManager.ReportCustomEvent("file_ecrypt_click");
+            BelviLixAnalysisManager.ReportCustomEvent("file_ecrypt_click", paramDic);
         }
 
         private void MD5Encrypt(object content)

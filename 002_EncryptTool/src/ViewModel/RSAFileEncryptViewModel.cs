@@ -107,7 +107,7 @@ namespace EncryptTool.ViewModel
                 // stamp so the input file is not written over.
                 if (path == EncryptFileModel.FullName)
                 {
-                   var  path2 = Path.Combine(saveFolder, "签名文件",DateTime.Now.ToString("yyyyMMddHHmmss"));
+                   var  path2 = Path.Combine(saveFolder, "加密文件",DateTime.Now.ToString("yyyyMMddHHmmss"));
                     if (!Directory.Exists(path2))
                     { Directory.CreateDirectory(path2); }
                     path = Path.Combine(path2, EncryptFileModel.Name);
