@@ -26,7 +26,7 @@ namespace Encrypt.Service.Service
             byte[] cipherBytes = Convert.FromBase64String(data);
             List<byte> contents = new List<byte>();
             List<byte> ivBytes = new List<byte>();
-            List<byte> key = new List<byte>();
+            List<byte> salt = new List<byte>();
             for (int index = 0; index < cipherBytes.Length; index++)
             {
                 if (index < 16)
@@ -35,7 +35,7 @@ namespace Encrypt.Service.Service
                 }
                 else if (index >= 16 && index < 32)
                 {
-                    key.Add(cipherBytes[index]);
+                    salt.Add(cipherBytes[index]);
                 }
                 else
                 {
@@ -48,7 +48,7 @@ namespace Encrypt.Service.Service
             {
                 try
                 {
-                    SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, key.ToArray(), rs);
+                    SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, salt.ToArray(), rs);
                     algorithm.IV = ivBytes.ToArray();
                     using (MemoryStream ms = new MemoryStream(contents.ToArray()))
                     {
@@ -96,8 +96,7 @@ namespace Encrypt.Service.Service
 
             byte[] cipherBytes = Convert.FromBase64String(data);
             byte[] key = new byte[32];
-            var temp = Encoding.UTF8.GetBytes(password.PadRight(key.Length));
-            Array.Copy(temp, key, key.Length);
+            Array.Copy(Encoding.UTF8.GetBytes(password.PadRight(key.Length)), key, key.Length);
 
             using (MemoryStream ms = new MemoryStream(cipherBytes))
             {
@@ -114,9 +113,7 @@ namespace Encrypt.Service.Service
                         {
                             byte[] plainText = new byte[cipherBytes.Length];
                             int decryptedCount = EncriptCommon.ReadFully(cs, plainText, 0, cipherBytes.Length);
-                            byte[] plaintext = new byte[decryptedCount];
-                            Array.Copy(plainText, 0, plaintext, 0, decryptedCount);
-                            return Encoding.UTF8.GetString(plaintext, 0, decryptedCount);
+                            return Encoding.UTF8.GetString(plainText, 0, decryptedCount);
                         }
                         catch (Exception)
                         {
@@ -146,8 +143,8 @@ namespace Encrypt.Service.Service
                 int offset = 0;//偏移量
                 byte[] ivBytes = new byte[16];
                 fsInput.Read(ivBytes, 0, 16);
-                byte[] key = new byte[16];
-                fsInput.Read(key, 0, 16);
+                byte[] salt = new byte[16];
+                fsInput.Read(salt, 0, 16);
                 offset = 32;
 
                 long fileLength_ = -1;
@@ -156,7 +153,7 @@ namespace Encrypt.Service.Service
                 {
                     try
                     {
-                        SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, key, rs);
+                        SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, salt, rs);
                         algorithm.IV = ivBytes;
                         using (CryptoStream cryptoStream = new CryptoStream(fsInput, algorithm.CreateDecryptor(), CryptoStreamMode.Read))
                         {
@@ -243,8 +240,7 @@ namespace Encrypt.Service.Service
                     try
                     {
                         byte[] key = new byte[32];
-                        var temp = Encoding.UTF8.GetBytes(password.PadRight(key.Length));
-                        Array.Copy(temp, key, key.Length);
+                        Array.Copy(Encoding.UTF8.GetBytes(password.PadRight(key.Length)), key, key.Length);
                         byte[] header = new byte[key.Length];
                         fsInput.Read(header, 0, header.Length);
 

@@ -36,34 +36,33 @@ namespace Encrypt.Service.Service
         {
             Check.Argument.IsNotEmpty(data, "data");
 
-            var clearBytes = data;
-            var data2 = new List<byte>();
+            var resultBytes = new List<byte>();
             var ivBytes = EncriptCommon.GenerateRandomBytes(16);
-            var key = EncriptCommon.GenerateRandomBytes(16);
-            data2.AddRange(ivBytes);
-            data2.AddRange(key);
+            var salt = EncriptCommon.GenerateRandomBytes(16);
+            resultBytes.AddRange(ivBytes);
+            resultBytes.AddRange(salt);
             using (Aes rs = Aes.Create())
             {
                 try
                 {
-                    SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, key, rs);
+                    SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, salt, rs);
                     algorithm.IV = ivBytes;
                     using (MemoryStream ms = new MemoryStream())
                     {
                         using (CryptoStream cs = new CryptoStream(ms, algorithm.CreateEncryptor(), CryptoStreamMode.Write))
                         {
-                            cs.Write(clearBytes, 0, clearBytes.Length);
+                            cs.Write(data, 0, data.Length);
                             cs.FlushFinalBlock();
-                            data2.AddRange(ms.ToArray());
+                            resultBytes.AddRange(ms.ToArray());
                         }
                     }
                 }
                 catch
                 {
-                    data2 = null;
+                    resultBytes = null;
                 }
 
-                return data2?.ToArray();
+                return resultBytes?.ToArray();
             }
         }
 
@@ -85,8 +84,7 @@ namespace Encrypt.Service.Service
                 {
                     byte[] clearBytes = Encoding.UTF8.GetBytes(data);
                     byte[] key = new byte[32];
-                    var temp = Encoding.UTF8.GetBytes(password.PadRight(key.Length));
-                    Array.Copy(temp, key, key.Length);
+                    Array.Copy(Encoding.UTF8.GetBytes(password.PadRight(key.Length)), key, key.Length);
 
                     rs.Mode = CipherMode.ECB;
                     rs.Padding = PaddingMode.PKCS7;
@@ -126,16 +124,16 @@ namespace Encrypt.Service.Service
                 int read = -1;
                 int _read = 0;//读取总量
                 byte[] ivBytes = EncriptCommon.GenerateRandomBytes(16);
-                byte[] key = EncriptCommon.GenerateRandomBytes(16);
+                byte[] salt = EncriptCommon.GenerateRandomBytes(16);
                 fsOutput.Write(ivBytes, 0, ivBytes.Length);
-                fsOutput.Write(key, 0, key.Length);
+                fsOutput.Write(salt, 0, salt.Length);
 
                 HashAlgorithm _hash = SHA256.Create();
                 using (Aes rs = Aes.Create())
                 {
                     try
                     {
-                        SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, key, rs);
+                        SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, salt, rs);
                         algorithm.IV = ivBytes;
                         using (CryptoStream cryptoStream = new CryptoStream(fsOutput, algorithm.CreateEncryptor(), CryptoStreamMode.Write))
                         {
@@ -193,8 +191,7 @@ namespace Encrypt.Service.Service
                     try
                     {
                         byte[] key = new byte[32];
-                        var temp = Encoding.UTF8.GetBytes(password.PadRight(key.Length));
-                        Array.Copy(temp, key, key.Length);
+                        Array.Copy(Encoding.UTF8.GetBytes(password.PadRight(key.Length)), key, key.Length);
                         byte[] header = EncriptCommon.GenerateRandomBytes(key.Length);
                         fsOutput.Write(header, 0, header.Length);
 

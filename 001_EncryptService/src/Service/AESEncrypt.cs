@@ -79,8 +79,7 @@ namespace Encrypt.Service.Service
             {
                 return null;
             }
-            var resultEnc = Convert.ToBase64String(bytes);
-            return resultEnc;
+            return Convert.ToBase64String(bytes);
         }
 
         /// <summary>
@@ -156,7 +155,6 @@ namespace Encrypt.Service.Service
             {
                 result = true;
                 Check.Argument.IsNotEmpty(data, "data");
-                byte[] bytesToBeEncrypted = data;
                 byte[] passwordBytes = new byte[EncryptHelper.GetKeyLength(length)];
                 if (!string.IsNullOrWhiteSpace(password))
                 {
@@ -173,7 +171,7 @@ namespace Encrypt.Service.Service
                     {
                         using (CryptoStream csEncrypt = new CryptoStream(encryptedStream, algorithm.CreateEncryptor(), CryptoStreamMode.Write))
                         {
-                            csEncrypt.Write(bytesToBeEncrypted, 0, bytesToBeEncrypted.Length);
+                            csEncrypt.Write(data, 0, data.Length);
                             csEncrypt.FlushFinalBlock();
                             resultBytes.AddRange(encryptedStream.ToArray());
                         }
@@ -209,8 +207,7 @@ namespace Encrypt.Service.Service
             {
                 return null;
             }
-            var resultEnc = Convert.ToBase64String(bytes);
-            return resultEnc;
+            return Convert.ToBase64String(bytes);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Encrypt.Service.Service
             byte[] dataByte = Convert.FromBase64String(data);
             List<Byte> _b = new List<byte>();
             List<Byte> _iv = new List<byte>();
-            List<Byte> _key = new List<byte>();
+            List<Byte> _salt = new List<byte>();
 
             for (int i = 0; i < dataByte.Length; i++)
             {
@@ -26,7 +26,7 @@ namespace Encrypt.Service.Service
                 }
                 else if (i >= 8 && i < 16)
                 {
-                    _key.Add(dataByte[i]);                    
+                    _salt.Add(dataByte[i]);                    
                 }
                 else
                 {
@@ -39,7 +39,7 @@ namespace Encrypt.Service.Service
             {
                 try
                 {
-                    var _algorithm = EncriptCommon.CreateRijndael(password, _key.ToArray(), _tripleDES);
+                    var _algorithm = EncriptCommon.CreateRijndael(password, _salt.ToArray(), _tripleDES);
                     _algorithm.IV = _iv.ToArray();
                     using (var _mstream = new MemoryStream(_b.ToArray()))
                     {
@@ -89,11 +89,9 @@ namespace Encrypt.Service.Service
                     {
                         try
                         {
-                            byte[] from = new byte[dataByte.Length];
-                            int to = EncriptCommon.ReadFully(_Stream, from, 0, dataByte.Length);
-                            byte[] temp = new byte[to];
-                            Array.Copy(from, 0, temp, 0, to);
-                            return Encoding.UTF8.GetString(temp, 0, to);
+                            byte[] plainText = new byte[dataByte.Length];
+                            int decryptedCount = EncriptCommon.ReadFully(_Stream, plainText, 0, dataByte.Length);
+                            return Encoding.UTF8.GetString(plainText, 0, decryptedCount);
                         }
                         catch (Exception ex)
                         {
@@ -119,8 +117,8 @@ namespace Encrypt.Service.Service
                     byte[] iv = new byte[8];
                     _fileStreamIn.Read(iv, 0, 8);
 
-                    byte[] key = new byte[8];
-                    _fileStreamIn.Read(key, 0, 8);
+                    byte[] salt = new byte[8];
+                    _fileStreamIn.Read(salt, 0, 8);
 
                     _offset = 32;
                     Int64 _fileLength = -1;
@@ -130,7 +128,7 @@ namespace Encrypt.Service.Service
                     {
                         try
                         {
-                            var _algorithm = EncriptCommon.CreateRijndael(password, key, _DES);
+                            var _algorithm = EncriptCommon.CreateRijndael(password, salt, _DES);
                             _algorithm.IV = iv;
 
                             using (CryptoStream _csIn = new CryptoStream(_fileStreamIn, _algorithm.CreateDecryptor(), CryptoStreamMode.Read))

@@ -28,8 +28,7 @@ namespace Encrypt.Service.Service
             {
                 return null;
             }
-            var resultEnc = Convert.ToBase64String(bytes);
-            return resultEnc;
+            return Convert.ToBase64String(bytes);
         }
 
         /// <summary>
@@ -39,24 +38,23 @@ namespace Encrypt.Service.Service
         private byte[] DESEncrypt(byte[] data, string password)
         {
             Check.Argument.IsNotEmpty(data, "data");
-            byte[] bytesToBeEncrypted = data;
             List<byte> resultBytes = new List<byte>();
+            byte[] iv = EncriptCommon.GenerateRandomBytes(8);
             byte[] salt = EncriptCommon.GenerateRandomBytes(8);
-            byte[] IV = EncriptCommon.GenerateRandomBytes(8);
+            resultBytes.AddRange(iv);
             resultBytes.AddRange(salt);
-            resultBytes.AddRange(IV);
 
             using (TripleDES des = TripleDES.Create())
             {
                 try
                 {
-                    SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, IV, des);
-                    algorithm.IV = salt;
+                    SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, salt, des);
+                    algorithm.IV = iv;
                     using (MemoryStream encryptedStream = new MemoryStream())
                     {
                         using (CryptoStream csEncrypt = new CryptoStream(encryptedStream, algorithm.CreateEncryptor(), CryptoStreamMode.Write))
                         {
-                            csEncrypt.Write(bytesToBeEncrypted, 0, bytesToBeEncrypted.Length);
+                            csEncrypt.Write(data, 0, data.Length);
                             csEncrypt.FlushFinalBlock();
                             resultBytes.AddRange(encryptedStream.ToArray());
                         }
@@ -125,17 +123,17 @@ namespace Encrypt.Service.Service
                     byte[] buffer = new byte[131072]; // 128*1024 = 128K
                     int r = -1;
                     int totalLength = 0;
+                    byte[] iv = EncriptCommon.GenerateRandomBytes(8);
                     byte[] salt = EncriptCommon.GenerateRandomBytes(8);
-                    byte[] IV = EncriptCommon.GenerateRandomBytes(8);
+                    fsWrite.Write(iv, 0, iv.Length);
                     fsWrite.Write(salt, 0, salt.Length);
-                    fsWrite.Write(IV, 0, IV.Length);
                     HashAlgorithm hash = SHA256.Create();
                     using (TripleDES des = TripleDES.Create())
                     {
                         try
                         {
-                            SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, IV, des);
-                            algorithm.IV = salt;
+                            SymmetricAlgorithm algorithm = EncriptCommon.CreateRijndael(password, salt, des);
+                            algorithm.IV = iv;
                             using (CryptoStream cryptoStream = new CryptoStream(fsWrite, algorithm.CreateEncryptor(), CryptoStreamMode.Write))
                             {
                                 using (CryptoStream cs1 = new CryptoStream(Stream.Null, hash, CryptoStreamMode.Write))

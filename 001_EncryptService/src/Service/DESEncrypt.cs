@@ -73,7 +73,6 @@ namespace Encrypt.Service.Service
             {
                 result = true;
                 Check.Argument.IsNotEmpty(data, "data");
-                byte[] temp = data;
                 var list = new List<byte>();
                 list.AddRange(IV);
                 list.AddRange(EncriptCommon.GenerateRandomBytes(bKey.Length));
@@ -85,7 +84,7 @@ namespace Encrypt.Service.Service
                     {
                         using (CryptoStream cs = new CryptoStream(ms, algorithm.CreateEncryptor(), CryptoStreamMode.Write))
                         {
-                            cs.Write(temp, 0, temp.Length);
+                            cs.Write(data, 0, data.Length);
                             cs.FlushFinalBlock();
                             list.AddRange(ms.ToArray());
                         }
@@ -255,7 +254,7 @@ namespace Encrypt.Service.Service
                             rdlen += len;
                             if (action != null)
                             {
-                                action((double)rdlen / (double)totlen * 100);
+                                action((double)rdlen / totlen * 100);
                             }
                         }
                         encStreamF.Close();
@@ -342,7 +341,7 @@ namespace Encrypt.Service.Service
                             rdlen += len;
                             if (action != null)
                             {
-                                action((double)rdlen / (double)totlen * 100);
+                                action((double)rdlen / totlen * 100);
                             }
                         }
                         encStreamF.Close();
