@@ -51,13 +51,13 @@ namespace EncryptTool
 
         private static Mutex mutex;
         public static DateTime FirstInstallTime;
-        private long UPdateTime;
+        private long updateTime;
 
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             DirectoryInfo diDir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             // The update time is the install folder's last write time, in Unix milliseconds.
-            UPdateTime = new DateTimeOffset(diDir.LastWriteTime).ToUnixTimeMilliseconds();
+            updateTime = new DateTimeOffset(diDir.LastWriteTime).ToUnixTimeMilliseconds();
 
             Settings setting = EncryptTool.Properties.Settings.Default;
             // The install time is written only once, when the setting is empty. Later launches
@@ -73,7 +73,7 @@ namespace EncryptTool
             FirstInstallTime = Convert.ToDateTime(setting["FirstInstallTime"]);
 
             // This passes the int hash code of the install DateTime, not a timestamp.
-            ReportAppLaunch("windows.netpower.encrypttool", PackageVesion.ToString(3), BelviLixPackageChanne, FirstInstallTime.GetHashCode(), UPdateTime, "EncryptTool", false, true);
+            ReportAppLaunch("windows.netpower.encrypttool", PackageVesion.ToString(3), BelviLixPackageChanne, FirstInstallTime.GetHashCode(), updateTime, "EncryptTool", false, true);
 
             // The handlers are attached before the language load and window creation, so
             // exceptions thrown there are reported too.
@@ -150,15 +150,8 @@ namespace EncryptTool
                 AnalysisServices.SendExceptionTrack(msg.ToString(), false);
 
 
-                Exception exception = new Exception();
-
-
                 // Thrown objects that are not Exceptions are wrapped using their ToString text.
-                Exception exception1 = e.ExceptionObject as Exception;
-                if (exception1 != null)
-                    exception = exception1;
-                else
-                    exception = new Exception(e.ExceptionObject?.ToString());
+                Exception exception = e.ExceptionObject as Exception ?? new Exception(e.ExceptionObject?.ToString());
 
                 BelviLixAnalysisUnite.BelviLixAnalysisManager.ReportException(exception);
             }

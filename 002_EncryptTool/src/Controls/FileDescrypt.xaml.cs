@@ -72,11 +72,11 @@ namespace EncryptTool.Controls
             {
                 // Any failure below, including an empty drop or a missing file, ends up in the
                 // catch and shows the errorFile balloon.
-                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var files = (Array)e.Data.GetData(DataFormats.FileDrop);
 
-                for (int i = 0; i < o.Length; i++)
+                for (int i = 0; i < files.Length; i++)
                 {
-                    FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
+                    FileInfo fileInfo = new FileInfo(files.GetValue(i).ToString());
                     if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                     {
                         _fileDescrypt.EncryptFileModel = new EncryptFileModel()

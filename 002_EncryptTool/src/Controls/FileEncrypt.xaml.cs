@@ -68,11 +68,11 @@ namespace EncryptTool.Controls
             {
                 // Exceptions from GetData, a null array or a bad path all lead to the errorFile
                 // balloon.
-                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var files = (Array)e.Data.GetData(DataFormats.FileDrop);
 
-                for (int i = 0; i < o.Length; i++)
+                for (int i = 0; i < files.Length; i++)
                 {
-                    FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
+                    FileInfo fileInfo = new FileInfo(files.GetValue(i).ToString());
                     if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                     {
                         _fileEncrypt.EncryptFileModel = new EncryptFileModel()

@@ -28,22 +28,22 @@ namespace EncryptTool.Controls
         {
             try
             {
-                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var files = (Array)e.Data.GetData(DataFormats.FileDrop);
                 // Only the first dropped path is read.
-                var filePath = o.GetValue(0).ToString();
+                var filePath = files.GetValue(0).ToString();
 
-                FileStream stream2 = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                byte[] bytes = new byte[stream2.Length];
+                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                byte[] bytes = new byte[fs.Length];
                 // A single Read call can return fewer bytes than asked for, and its return value
                 // is not checked.
-                stream2.Read(bytes, 0, bytes.Length);
+                fs.Read(bytes, 0, bytes.Length);
                 // Bytes are decoded as UTF-8, so a key file in another encoding shows garbled
                 // text.
                 txtPublicKey.Text = System.Text.Encoding.UTF8.GetString(bytes);
 
                 // If Read or GetString throws, this Close is skipped and the stream stays open
                 // until it is finalized.
-                stream2.Close();
+                fs.Close();
             }
             catch (Exception)
             {
@@ -55,16 +55,16 @@ namespace EncryptTool.Controls
         {
             try
             {
-                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
-                var filePath = o.GetValue(0).ToString();
+                var files = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var filePath = files.GetValue(0).ToString();
 
                 // Same steps as the public key handler, filling the private key box instead.
-                FileStream stream2 = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                byte[] bytes = new byte[stream2.Length];
-                stream2.Read(bytes, 0, bytes.Length);
+                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                byte[] bytes = new byte[fs.Length];
+                fs.Read(bytes, 0, bytes.Length);
                 txtPrivateKey.Text = System.Text.Encoding.UTF8.GetString(bytes);
 
-                stream2.Close();
+                fs.Close();
             }
             catch (Exception)
             {

@@ -17,7 +17,7 @@ namespace EncryptTool.Controls
     /// </summary>
     public partial class RsaFileDescryptControl : UserControl
     {
-        private RSAFileDescryptViewModel _fileEncrypt;
+        private RSAFileDescryptViewModel _fileDescrypt;
 
         #region 加载动画
 
@@ -40,7 +40,7 @@ namespace EncryptTool.Controls
             Storyboard.SetTarget(NullSignFileAnimation, btnSignFile);
             Storyboard.SetTarget(NullPublicKeyAnimation, publicText);
             Storyboard.SetTarget(NullPrivateKeyAnimation, privateText);
-            // _fileEncrypt is set only in Loaded; a drop before that throws, and these handlers
+            // _fileDescrypt is set only in Loaded; a drop before that throws, and these handlers
             // have no catch.
             this.Loaded += RsaFileDescryptControl_Loaded;
             // The NullEncryptFileToken and other EncryptHelper tokens are shared, so one send also
@@ -77,7 +77,7 @@ namespace EncryptTool.Controls
             // Invoke.
             this.Dispatcher.Invoke(() =>
             {
-                _fileEncrypt = App.Locator.RSAFileDescrypt;
+                _fileDescrypt = App.Locator.RSAFileDescrypt;
             }, DispatcherPriority.Loaded);
         }
 
@@ -85,8 +85,8 @@ namespace EncryptTool.Controls
         {
             try
             {
-                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
-                var filePath = o.GetValue(0).ToString();
+                var files = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var filePath = files.GetValue(0).ToString();
 
                 // Runs on PreviewDragEnter, so the key file is loaded as soon as a drag enters the
                 // box, reading only the first path.
@@ -102,8 +102,8 @@ namespace EncryptTool.Controls
         {
             try
             {
-                var o = (Array)e.Data.GetData(DataFormats.FileDrop);
-                var filePath = o.GetValue(0).ToString();
+                var files = (Array)e.Data.GetData(DataFormats.FileDrop);
+                var filePath = files.GetValue(0).ToString();
 
                 privateText.Text = File.ReadAllText(filePath, System.Text.Encoding.UTF8);
             }
@@ -121,19 +121,19 @@ namespace EncryptTool.Controls
         {
             // Returns early when the data has no FileDrop, unlike the key handlers, which rely on
             // their catch.
-            var o = (Array)e.Data.GetData(DataFormats.FileDrop);
-            if (o == null)
+            var files = (Array)e.Data.GetData(DataFormats.FileDrop);
+            if (files == null)
             {
                 return;
             }
 
-            for (int i = 0; i < o.Length; i++)
+            for (int i = 0; i < files.Length; i++)
             {
-                FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
+                FileInfo fileInfo = new FileInfo(files.GetValue(i).ToString());
                 // Errors from FileInfo are not caught here.
                 if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                 {
-                    _fileEncrypt.EncryptFileModel = new EncryptFileModel()
+                    _fileDescrypt.EncryptFileModel = new EncryptFileModel()
                     {
                         Name = fileInfo.Name,
                         Folder = fileInfo.DirectoryName,
@@ -144,7 +144,7 @@ namespace EncryptTool.Controls
             }
 
             // Uses IsNullOrWhiteSpace, while the click handlers use IsNullOrEmpty.
-            _fileEncrypt.IsHasEncryptFile = !string.IsNullOrWhiteSpace(_fileEncrypt.EncryptFileModel.FullName);
+            _fileDescrypt.IsHasEncryptFile = !string.IsNullOrWhiteSpace(_fileDescrypt.EncryptFileModel.FullName);
         }
 
         /// <summary>
@@ -152,18 +152,18 @@ namespace EncryptTool.Controls
         /// </summary>
         private void CustomButtonSign_DragEnter(object sender, DragEventArgs e)
         {
-            var o = (Array)e.Data.GetData(DataFormats.FileDrop);
-            if (o == null)
+            var files = (Array)e.Data.GetData(DataFormats.FileDrop);
+            if (files == null)
             {
                 return;
             }
 
-            for (int i = 0; i < o.Length; i++)
+            for (int i = 0; i < files.Length; i++)
             {
-                FileInfo fileInfo = new FileInfo(o.GetValue(i).ToString());
+                FileInfo fileInfo = new FileInfo(files.GetValue(i).ToString());
                 if (!fileInfo.Attributes.HasFlag(FileAttributes.Directory))
                 {
-                    _fileEncrypt.ContentFileModel = new EncryptFileModel()
+                    _fileDescrypt.ContentFileModel = new EncryptFileModel()
                     {
                         Name = fileInfo.Name,
                         Folder = fileInfo.DirectoryName,
@@ -175,7 +175,7 @@ namespace EncryptTool.Controls
 
             // If no entry passed the test, this reports the model left from the previous
             // selection.
-            _fileEncrypt.IsHasSignFile = !string.IsNullOrWhiteSpace(_fileEncrypt.ContentFileModel.FullName);
+            _fileDescrypt.IsHasSignFile = !string.IsNullOrWhiteSpace(_fileDescrypt.ContentFileModel.FullName);
         }
 
         private void btnEncryptFile_Click(object sender, RoutedEventArgs e)
@@ -184,15 +184,15 @@ namespace EncryptTool.Controls
             dialog.Multiselect = false;
             if (dialog.ShowDialog() == true)
             {
-                _fileEncrypt.EncryptFileModel = new EncryptFileModel()
+                _fileDescrypt.EncryptFileModel = new EncryptFileModel()
                 {
                     Name = dialog.SafeFileName,
                     Folder = Path.GetDirectoryName(dialog.FileName),
                     FullName = dialog.FileName
                 };
 
-                _fileEncrypt.IsHasEncryptFile =
-                    !string.IsNullOrEmpty(_fileEncrypt.EncryptFileModel.FullName);
+                _fileDescrypt.IsHasEncryptFile =
+                    !string.IsNullOrEmpty(_fileDescrypt.EncryptFileModel.FullName);
             }
         }
 
@@ -202,15 +202,15 @@ namespace EncryptTool.Controls
             dialog.Multiselect = false;
             if (dialog.ShowDialog() == true)
             {
-                _fileEncrypt.ContentFileModel = new EncryptFileModel()
+                _fileDescrypt.ContentFileModel = new EncryptFileModel()
                 {
                     Name = dialog.SafeFileName,
                     Folder = Path.GetDirectoryName(dialog.FileName),
                     FullName = dialog.FileName
                 };
 
-                _fileEncrypt.IsHasSignFile =
-                    !string.IsNullOrEmpty(_fileEncrypt.ContentFileModel.FullName);
+                _fileDescrypt.IsHasSignFile =
+                    !string.IsNullOrEmpty(_fileDescrypt.ContentFileModel.FullName);
             }
         }
 

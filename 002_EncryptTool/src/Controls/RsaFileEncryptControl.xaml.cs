@@ -44,7 +44,7 @@ namespace EncryptTool.Controls
                 // Only the first dropped item is read, as UTF-8 text, as soon as the drag enters.
                 // A drag that is not a file list throws here and ends in the catch.
                 FileStream fs = new FileStream(((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString(), FileMode.Open, FileAccess.Read);
-                byte[] bytes = new byte[(int)fs.Length];
+                byte[] bytes = new byte[fs.Length];
                 fs.Read(bytes, 0, bytes.Length);
                 txtPublicKey.Text = Encoding.UTF8.GetString(bytes);
                 fs.Close();
@@ -65,7 +65,7 @@ namespace EncryptTool.Controls
             try
             {
                 FileStream fs = new FileStream(((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString(), FileMode.Open, FileAccess.Read);
-                byte[] bytes = new byte[(int)fs.Length];
+                byte[] bytes = new byte[fs.Length];
                 fs.Read(bytes, 0, bytes.Length);
                 txtPrivataKey.Text = Encoding.UTF8.GetString(bytes);
                 fs.Close();

@@ -51,12 +51,10 @@ namespace EncryptTool.Controls
         {
             ////绑定动画元素
             Dispatcher.Invoke(
-                new Action(
-                    () =>
-                    {
-                        _fileEncrypt = App.Locator.RSAFileAEncrypt;
-                    }
-                ),
+                () =>
+                {
+                    _fileEncrypt = App.Locator.RSAFileEncrypt;
+                },
                 System.Windows.Threading.DispatcherPriority.Loaded
             );
         }

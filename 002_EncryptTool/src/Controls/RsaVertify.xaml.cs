@@ -26,7 +26,7 @@ namespace EncryptTool.Controls
             try
             {
                 FileStream fs = new FileStream(((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString(), FileMode.Open, FileAccess.Read);
-                byte[] bytes = new byte[(int)fs.Length];
+                byte[] bytes = new byte[fs.Length];
                 fs.Read(bytes, 0, bytes.Length);
                 publicText.Text = Encoding.UTF8.GetString(bytes);
                 fs.Close();

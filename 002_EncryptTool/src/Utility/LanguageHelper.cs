@@ -11,29 +11,29 @@ namespace EncryptTool.Utility
     /// </summary>
     public class LanguageHelper
     {
-        private static string getLanguage;
+        private static string cultureName;
         /// <summary>
         /// Cached on first read from the thread's CurrentCulture name, e.g. "en-US". A blank value
         /// is read again on the next access.
         /// </summary>
-        public static string Getlanguage
+        public static string CultureName
         {
             get
             {
-                if (string.IsNullOrWhiteSpace(getLanguage))
+                if (string.IsNullOrWhiteSpace(cultureName))
                 {
                     try
                     {
-                        getLanguage = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
+                        cultureName = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
                     }
                     catch
                     {
-                        getLanguage = null;
+                        cultureName = null;
                     }
                 }
-                return getLanguage;
+                return cultureName;
             }
-            private set { getLanguage = value; }
+            private set { cultureName = value; }
         }
 
         /// <summary>
@@ -44,33 +44,33 @@ namespace EncryptTool.Utility
         /// </summary>
         public static void LoadLanguage()
         {
-            ResourceDictionary languageDirectory = null;
+            ResourceDictionary languageDictionary = null;
             try
             {
-                string local = Getlanguage;
+                string local = CultureName;
                 if (string.IsNullOrWhiteSpace(local))
                 {
                     System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-us");
                     CultureInfo cultureInfo = CultureInfo.CurrentCulture;
 
-                    languageDirectory = Application.LoadComponent(new Uri("/Resources/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
-                    Getlanguage = cultureInfo.Name;
+                    languageDictionary = Application.LoadComponent(new Uri("/Resources/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    CultureName = cultureInfo.Name;
                 }
                 else
                 {
                     local = GetLanguage(local);
-                    languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/" + local + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    languageDictionary = Application.LoadComponent(new Uri(@"/Resources/language/" + local + ".xaml", UriKind.Relative)) as ResourceDictionary;
                 }
 
             }
             catch (Exception)
             {
-                languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/en.xaml", UriKind.Relative)) as ResourceDictionary;
+                languageDictionary = Application.LoadComponent(new Uri(@"/Resources/language/en.xaml", UriKind.Relative)) as ResourceDictionary;
             }
 
-            if (languageDirectory != null)
+            if (languageDictionary != null)
             {
-                Application.Current.Resources.MergedDictionaries.Add(languageDirectory);
+                Application.Current.Resources.MergedDictionaries.Add(languageDictionary);
             }
         }
 
@@ -82,8 +82,8 @@ namespace EncryptTool.Utility
         public static string GetValue(string key)
         {
             string result = string.Empty;
-            string local = Getlanguage;
-            ResourceDictionary languageDirectory = null;
+            string local = CultureName;
+            ResourceDictionary languageDictionary = null;
             try
             {
                 if (string.IsNullOrWhiteSpace(local))
@@ -91,19 +91,19 @@ namespace EncryptTool.Utility
                     System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-us");
                     CultureInfo cultureInfo = System.Globalization.CultureInfo.CurrentCulture;
 
-                    languageDirectory = Application.LoadComponent(new Uri("/Resources/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
-                    Getlanguage = cultureInfo.Name;
+                    languageDictionary = Application.LoadComponent(new Uri("/Resources/language/" + cultureInfo.Name + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    CultureName = cultureInfo.Name;
                 }
                 else
                 {
                     local = GetLanguage(local);
-                    languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/" + local + ".xaml", UriKind.Relative)) as ResourceDictionary;
+                    languageDictionary = Application.LoadComponent(new Uri(@"/Resources/language/" + local + ".xaml", UriKind.Relative)) as ResourceDictionary;
                     // The dictionary is loaded again on every call and scanned linearly.
-                    foreach (var item in languageDirectory.Keys)
+                    foreach (var item in languageDictionary.Keys)
                     {
                         if (item.ToString() == key)
                         {
-                            result = languageDirectory[key].ToString();
+                            result = languageDictionary[key].ToString();
                             break;
                         }
                     }
@@ -112,8 +112,8 @@ namespace EncryptTool.Utility
             }
             catch
             {
-                languageDirectory = Application.LoadComponent(new Uri(@"/Resources/language/en.xaml", UriKind.Relative)) as ResourceDictionary;
-                result = languageDirectory[key] as string ?? string.Empty;
+                languageDictionary = Application.LoadComponent(new Uri(@"/Resources/language/en.xaml", UriKind.Relative)) as ResourceDictionary;
+                result = languageDictionary[key] as string ?? string.Empty;
             }
             return result;
         }

@@ -197,7 +197,7 @@ namespace EncryptTool.ViewModel
             switch (CurrentEncryptType.Encrypt)
             {
                 case EncryptEnum.AES:
-                    AESDesctypt(item);
+                    AESDescrypt(item);
                     break;
                 case EncryptEnum.DES:
                     DESDescrypt();
@@ -216,7 +216,7 @@ namespace EncryptTool.ViewModel
 
             BelviLixAnalysisManager.ReportCustomEvent("content_descrypt_click", data);
         }
-        private void AESDesctypt(object obj)
+        private void AESDescrypt(object obj)
         {
             string result;
             bool isSuccess;

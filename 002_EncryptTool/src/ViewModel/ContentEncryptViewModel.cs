@@ -199,7 +199,7 @@ namespace EncryptTool.ViewModel
             switch(CurrentEncryptType.Encrypt)
             {
                 case EncryptEnum.AES:
-                    AESEnctypt(item);
+                    AESEncrypt(item);
                     break;
                 case EncryptEnum.DES:
                     DESEncrypt();
@@ -247,7 +247,7 @@ namespace EncryptTool.ViewModel
         /// <summary>
         /// AES加密
         /// </summary>
-        private void AESEnctypt(object obj)
+        private void AESEncrypt(object obj)
         {
             string result = string.Empty;
             bool flag = true;

@@ -48,10 +48,10 @@ namespace EncryptTool.ViewModel
             switch (CurrentEncryptType.Encrypt)
             {
                 case EncryptEnum.AES:
-                    AESDesctypt(length);
+                    AESDescrypt(length);
                     break;
                 case EncryptEnum.DES:
-                    DESDesctypt();
+                    DESDescrypt();
                     break;
                 case EncryptEnum.Base64:
                     break;
@@ -77,7 +77,7 @@ namespace EncryptTool.ViewModel
             int.TryParse((obj as ComboBoxItem).Content.ToString(), out length);
         }
 
-        private void DESDesctypt()
+        private void DESDescrypt()
         {
             if (!IsHasEncryptFile || string.IsNullOrWhiteSpace(EncryptFileModel.FullName))
             {
@@ -93,7 +93,7 @@ namespace EncryptTool.ViewModel
             Task.Run(() =>
             {
                 bool result = false;
-                IsSuccess = IsFailed = result;
+                IsSuccess = IsFailed = false;
                 string savePath = Path.Combine(saveFolder, EncryptFileModel.Name);
                 if (savePath == EncryptFileModel.FullName)
                 {
@@ -106,11 +106,11 @@ namespace EncryptTool.ViewModel
                 }
                 if (IsCustomPassword)
                 {
-                    result = _DESHelper.DesDecrypt(EncryptFileModel.FullName, savePath, Password, AESProgress);
+                    result = _DESHelper.DesDecrypt(EncryptFileModel.FullName, savePath, Password, ProgressChange);
                 }
                 else
                 {
-                    result = _DESHelper.DesDecrypt(EncryptFileModel.FullName, savePath, Password, RandowPassword, AESProgress);
+                    result = _DESHelper.DesDecrypt(EncryptFileModel.FullName, savePath, Password, RandowPassword, ProgressChange);
                 }
                 if (result)
                 {
@@ -126,7 +126,7 @@ namespace EncryptTool.ViewModel
             });
         }
 
-        private void AESDesctypt(int length)
+        private void AESDescrypt(int length)
         {
             if (!IsHasEncryptFile || string.IsNullOrWhiteSpace(EncryptFileModel.FullName))
             {
@@ -142,7 +142,7 @@ namespace EncryptTool.ViewModel
             Task.Run(() =>
             {
                 bool result = false;
-                IsSuccess = IsFailed = result;
+                IsSuccess = IsFailed = false;
                 string savePath = Path.Combine(saveFolder, EncryptFileModel.Name);
                 if (savePath == EncryptFileModel.FullName)
                 {
@@ -155,11 +155,11 @@ namespace EncryptTool.ViewModel
                 }
                 if (IsCustomPassword)
                 {
-                    result = _AESHelper.Descrypt(EncryptFileModel.FullName, savePath, Password, AESProgress);
+                    result = _AESHelper.Descrypt(EncryptFileModel.FullName, savePath, Password, ProgressChange);
                 }
                 else
                 {
-                    result = _AESHelper.Descrypt(EncryptFileModel.FullName, savePath, Password, RandowPassword, length, AESProgress);
+                    result = _AESHelper.Descrypt(EncryptFileModel.FullName, savePath, Password, RandowPassword, length, ProgressChange);
                 }
                 if (result)
                 {
@@ -175,7 +175,7 @@ namespace EncryptTool.ViewModel
             });
         }
 
-        private void AESProgress(double value)
+        private void ProgressChange(double value)
         {
             Application.Current.Dispatcher.Invoke(() =>
             {

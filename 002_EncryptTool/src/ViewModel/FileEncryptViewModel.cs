@@ -49,7 +49,7 @@ namespace EncryptTool.ViewModel
             {
                 case EncryptEnum.AES:
                     int.TryParse(item.Content.ToString(), out _length);
-                    AESEnctypt(_length);
+                    AESEncrypt(_length);
                     break;
                 case EncryptEnum.DES:
                     DESEncrypt();
@@ -88,7 +88,7 @@ namespace EncryptTool.ViewModel
             Task.Run(() =>
             {
                 bool result = false;
-                IsSuccess = IsFailed = result;
+                IsSuccess = IsFailed = false;
                 string savePath = Path.Combine(saveFolder, EncryptFileModel.Name);
                 if (savePath == EncryptFileModel.FullName)
                 {
@@ -101,11 +101,11 @@ namespace EncryptTool.ViewModel
                 }
                 if (IsCustomPassword)
                 {
-                    result = _DESHelper.DesEncrypt(EncryptFileModel.FullName, savePath, Password, AESProgress);
+                    result = _DESHelper.DesEncrypt(EncryptFileModel.FullName, savePath, Password, ProgressChange);
                 }
                 else
                 {
-                    result = _DESHelper.DesEncrypt(EncryptFileModel.FullName, savePath, Password, RandowPassword, AESProgress);
+                    result = _DESHelper.DesEncrypt(EncryptFileModel.FullName, savePath, Password, RandowPassword, ProgressChange);
                 }
                 if (result)
                 {
@@ -131,7 +131,7 @@ namespace EncryptTool.ViewModel
             }
         }
 
-        private void AESEnctypt(int length)
+        private void AESEncrypt(int length)
         {
             if (!IsHasEncryptFile || string.IsNullOrWhiteSpace(EncryptFileModel.FullName))
             {
@@ -147,7 +147,7 @@ namespace EncryptTool.ViewModel
             Task.Run(() =>
             {
                 bool result = false;
-                IsSuccess = IsFailed = result;
+                IsSuccess = IsFailed = false;
                 string savePath = Path.Combine(saveFolder, EncryptFileModel.Name);
                 if (savePath == EncryptFileModel.FullName)
                 {
@@ -160,11 +160,11 @@ namespace EncryptTool.ViewModel
                 }
                 if (IsCustomPassword)
                 {
-                    result = _AESHelper.Encript(EncryptFileModel.FullName, savePath, Password, AESProgress);
+                    result = _AESHelper.Encript(EncryptFileModel.FullName, savePath, Password, ProgressChange);
                 }
                 else
                 {
-                    result = _AESHelper.Encript(EncryptFileModel.FullName, savePath, Password, RandowPassword, length, AESProgress);
+                    result = _AESHelper.Encript(EncryptFileModel.FullName, savePath, Password, RandowPassword, length, ProgressChange);
                 }
                 if (result)
                 {
@@ -180,7 +180,7 @@ namespace EncryptTool.ViewModel
             });
         }
 
-        private void AESProgress(double value)
+        private void ProgressChange(double value)
         {
             Application.Current.Dispatcher.Invoke(() =>
             {

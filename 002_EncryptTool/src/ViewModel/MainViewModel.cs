@@ -86,11 +86,11 @@ namespace EncryptTool.ViewModel
         {
             // Reads Products.json from the application's base directory; a missing file or invalid
             // JSON throws here, before TitleModel or OtherProducts is set.
-            var test = JsonConvert.DeserializeObject<List<ProductModel>>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Products.json")));
+            var productModels = JsonConvert.DeserializeObject<List<ProductModel>>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Products.json")));
 
             // GetTitleModel looks lang up directly in a dictionary keyed by two-letter codes such
             // as "zh" or "en", so lang must be one of those keys here.
-            var lang = LanguageHelper.GetLanguage(LanguageHelper.Getlanguage);
+            var lang = LanguageHelper.GetLanguage(LanguageHelper.CultureName);
             this.TitleModel = ProductService.GetTitleModel(lang);
 
             var nameList = new List<string>()
@@ -115,7 +115,7 @@ namespace EncryptTool.ViewModel
 
             var productList = new List<Product>();
 
-            foreach (var productModel in test)
+            foreach (var productModel in productModels)
             {
                 ProductInformationModel informationModel = null;
                 // A product with no entry for this culture falls back to its "en-US" entry, so

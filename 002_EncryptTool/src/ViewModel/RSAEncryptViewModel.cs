@@ -118,20 +118,17 @@ namespace EncryptTool.ViewModel
                 var privateKeyPath = Path.Combine(saveFolder, "PrivateKey_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
                 var publicKeyPath = Path.Combine(saveFolder, "PublicKey_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
 
-                // Stream names do not follow their paths: the outer stream opens the private key
-                // file and writes privateKeyBytes, and the inner stream opens the public key file
-                // and writes publicKeyBytes.
-                using (FileStream publicKeyFs = new FileStream(privateKeyPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                using (FileStream privateKeyFs = new FileStream(privateKeyPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                 {
-                    using (FileStream privateKeyFs = new FileStream(publicKeyPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                    using (FileStream publicKeyFs = new FileStream(publicKeyPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                     {
-                        publicKeyFs.Write(privateKeyBytes, 0, privateKeyBytes.Length);
+                        privateKeyFs.Write(privateKeyBytes, 0, privateKeyBytes.Length);
                         // Flush(true) also flushes the operating system buffers, so the key text
                         // is on disk before the dialog returns.
-                        publicKeyFs.Flush(true);
-
-                        privateKeyFs.Write(publicKeyBytes, 0, publicKeyBytes.Length);
                         privateKeyFs.Flush(true);
+
+                        publicKeyFs.Write(publicKeyBytes, 0, publicKeyBytes.Length);
+                        publicKeyFs.Flush(true);
                     }
                 }
             }

@@ -268,21 +268,21 @@ namespace EncryptTool.ViewModel
             }
         }
 
-        private EncryptFileModel signFileModel;
+        private EncryptFileModel contentFileModel;
 
         public EncryptFileModel ContentFileModel
         {
             get
             {
-                if (signFileModel == null)
+                if (contentFileModel == null)
                 {
-                    signFileModel = new EncryptFileModel();
+                    contentFileModel = new EncryptFileModel();
                 }
-                return signFileModel;
+                return contentFileModel;
             }
             set
             {
-                Set(ref signFileModel, value);
+                Set(ref contentFileModel, value);
             }
         }
 

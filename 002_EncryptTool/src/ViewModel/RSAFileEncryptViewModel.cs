@@ -107,15 +107,15 @@ namespace EncryptTool.ViewModel
                 // stamp so the input file is not written over.
                 if (path == EncryptFileModel.FullName)
                 {
-                   var  path2 = Path.Combine(saveFolder, "加密文件",DateTime.Now.ToString("yyyyMMddHHmmss"));
-                    if (!Directory.Exists(path2))
-                    { Directory.CreateDirectory(path2); }
-                    path = Path.Combine(path2, EncryptFileModel.Name);
+                   var stampFolder = Path.Combine(saveFolder, "加密文件",DateTime.Now.ToString("yyyyMMddHHmmss"));
+                    if (!Directory.Exists(stampFolder))
+                    { Directory.CreateDirectory(stampFolder); }
+                    path = Path.Combine(stampFolder, EncryptFileModel.Name);
                 }
                 // ProgressChange is called from this worker thread and hands each value to the
                 // dispatcher.
-                bool sucess = _IRSAHelper.RsaEncrypt(PublicKey, EncryptFileModel.FullName, path, ProgressChange);
-                if (sucess)
+                bool success = _IRSAHelper.RsaEncrypt(PublicKey, EncryptFileModel.FullName, path, ProgressChange);
+                if (success)
                 {
                     IsSuccess = true ;
 
@@ -172,10 +172,10 @@ namespace EncryptTool.ViewModel
                 path = Path.Combine(path, EncryptFileModel.Name);
                 if (path == EncryptFileModel.FullName)
                 {
-                    var path2 = Path.Combine(saveFolder, "签名文件", DateTime.Now.ToString("yyyyMMddHHmmss"));
-                    if (!Directory.Exists(path2))
-                    { Directory.CreateDirectory(path2); }
-                    path = Path.Combine(path2, EncryptFileModel.Name);
+                    var stampFolder = Path.Combine(saveFolder, "签名文件", DateTime.Now.ToString("yyyyMMddHHmmss"));
+                    if (!Directory.Exists(stampFolder))
+                    { Directory.CreateDirectory(stampFolder); }
+                    path = Path.Combine(stampFolder, EncryptFileModel.Name);
                 }
                 IsSuccess = false;
                 IsFailed = false;
@@ -218,20 +218,19 @@ namespace EncryptTool.ViewModel
             if (result == CommonFileDialogResult.Ok)
             {
                 SaveFolder = ofd.FileName;
-                // keyBuffer holds the private key and ivBuffer the public key, both as UTF-8 text.
-                var keyBuffer = Encoding.UTF8.GetBytes(PrivateKey);
-                var ivBuffer = Encoding.UTF8.GetBytes(PublicKey);
-                var keyPath = System.IO.Path.Combine(SaveFolder, $"PrivateKey_{DateTime.Now.ToString("yyyyMMddHHmmss")}.txt");
-                var ivPath = System.IO.Path.Combine(SaveFolder, $"PublicKey_{DateTime.Now.ToString("yyyyMMddHHmmss")}.txt");
+                var privateKeyBytes = Encoding.UTF8.GetBytes(PrivateKey);
+                var publicKeyBytes = Encoding.UTF8.GetBytes(PublicKey);
+                var privateKeyPath = System.IO.Path.Combine(SaveFolder, $"PrivateKey_{DateTime.Now.ToString("yyyyMMddHHmmss")}.txt");
+                var publicKeyPath = System.IO.Path.Combine(SaveFolder, $"PublicKey_{DateTime.Now.ToString("yyyyMMddHHmmss")}.txt");
 
-                using (FileStream keyFS = new FileStream(keyPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                using (FileStream privateKeyFs = new FileStream(privateKeyPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                 {
-                    using (FileStream ivFS = new FileStream(ivPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                    using (FileStream publicKeyFs = new FileStream(publicKeyPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                     {
-                        keyFS.Write(keyBuffer, 0, keyBuffer.Length);
-                        keyFS.Flush(true);
-                        ivFS.Write(ivBuffer, 0, ivBuffer.Length);
-                        ivFS.Flush(true);
+                        privateKeyFs.Write(privateKeyBytes, 0, privateKeyBytes.Length);
+                        privateKeyFs.Flush(true);
+                        publicKeyFs.Write(publicKeyBytes, 0, publicKeyBytes.Length);
+                        publicKeyFs.Flush(true);
                     }
                 }
             }
@@ -255,7 +254,7 @@ namespace EncryptTool.ViewModel
             get { return saveFolder; }
             set
             {
-                Set<string>(ref saveFolder, value);
+                Set(ref saveFolder, value);
             }
         }
         private string saveFolder;
@@ -265,7 +264,7 @@ namespace EncryptTool.ViewModel
             get { return privateKey; }
             set
             {
-                Set<string>(ref privateKey, value);
+                Set(ref privateKey, value);
             }
         }
         private string privateKey;
@@ -275,7 +274,7 @@ namespace EncryptTool.ViewModel
             get { return publicKey; }
             set
             {
-                Set<string>(ref publicKey, value);
+                Set(ref publicKey, value);
             }
         }
         private string publicKey;
@@ -289,7 +288,7 @@ namespace EncryptTool.ViewModel
 
             set
             {
-                Set<string>(ref inData, value);
+                Set(ref inData, value);
             }
         }
         private string inData;
@@ -303,7 +302,7 @@ namespace EncryptTool.ViewModel
 
             set
             {
-                Set<string>(ref outData, value);
+                Set(ref outData, value);
             }
         }
         private string outData;
@@ -338,7 +337,7 @@ namespace EncryptTool.ViewModel
             }
             set
             {
-                Set<object>(ref rsaEncryptContent, value);
+                Set(ref rsaEncryptContent, value);
             }
         }
         private object rsaEncryptContent;
@@ -411,7 +410,7 @@ namespace EncryptTool.ViewModel
                 }
                 return encryptFileModel;
             }
-            set { Set<EncryptFileModel>(ref encryptFileModel, value); }
+            set { Set(ref encryptFileModel, value); }
         }
         private EncryptFileModel encryptFileModel;
 

@@ -77,7 +77,7 @@ namespace EncryptTool.ViewModel
             }
         }
 
-        public RSAFileEncryptViewModel RSAFileAEncrypt
+        public RSAFileEncryptViewModel RSAFileEncrypt
         {
             get
             {
@@ -119,7 +119,7 @@ namespace EncryptTool.ViewModel
 
             RSAFileDescrypt.Cleanup();
 
-            RSAFileAEncrypt.Cleanup();
+            RSAFileEncrypt.Cleanup();
         }
     }
 }

@@ -32,7 +32,7 @@ namespace EncryptTool.Views
         {
             var item = sender as Button;
             string url = $"{item.Tag}{item.Content}";
-            if (Utility.LanguageHelper.Getlanguage.ToLower() != "zh-cn")
+            if (Utility.LanguageHelper.CultureName.ToLower() != "zh-cn")
             {
               url= url.Replace("_cn", "_en");
                
