@@ -17,7 +17,6 @@ namespace Encrypt.Service.Service
         /// <returns>返回加密过的字符串</returns>
         public string Md5(string srcString, MD5Length length = MD5Length.L32)
         {
-            var cryptString = string.Empty;
             using (var md5 = MD5.Create())
             {
                 var srcBuffer = Encoding.UTF8.GetBytes(srcString);

@@ -19,7 +19,6 @@ namespace Encrypt.Service.Service
         public string Md5(string srcString,MD5Length length = MD5Length.L32)
         {
             Check.Argument.IsNotEmpty(srcString, "srcString");
-            var cryptString = String.Empty;
             using (var md5 = MD5.Create())
             {
                 var srcBuffer = Encoding.UTF8.GetBytes(srcString);
