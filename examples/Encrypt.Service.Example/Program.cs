@@ -59,8 +59,9 @@ var base64Helper = new HashEncryptHelper();
 var base64 = base64Helper.Base64Encrypt(text);
 Show("Base64", base64, base64Helper.Base64Decrypt(base64) == text);
 
-// The helper pairs' random-key modes take a 32-character password.
-var randomPassword = password.PadRight(32, '#').Substring(0, 32);
+// The helper pairs' random-key modes take a 32-character password: the library's own random
+// AES-256 key from above, as a padded user password can make a weak 3DES key.
+var randomPassword = aesKey;
 foreach (var (name, encryptor, decryptor) in new (string, IEncryptHelper, IDecryptHelper)[]
 {
     ("AES helpers", new AESEncriptHelper(), new AESDescryptHelper()),
